@@ -1,0 +1,152 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json;
+
+namespace BriteTia
+{
+    public class DataParser
+    {
+        private static byte[] endbytes = null;
+
+        public static string receiveData(string strData)
+        {
+            byte[] bytes = Common.HexStringToBytes(strData);
+            return receiveData(bytes);
+        }
+
+        public static string receiveData(byte[] bytes)
+        {
+            byte[] data = null;
+            if (endbytes != null && endbytes.Length > 0)
+            {
+                data = new byte[endbytes.Length + bytes.Length];
+                data = Common.CombineBytes(endbytes, bytes);
+                endbytes = null;
+            }
+            else
+            {
+                data = new byte[bytes.Length];
+                data = bytes;
+            }
+            int index = 0;
+            byte[] searchBytes = null;
+            foreach (var b in data)
+            {
+                if (b == 0x7E)
+                {
+                    searchBytes = new byte[data.Length - index];
+                    searchBytes = data.Skip(index).Take(data.Length - index).ToArray();
+                    return parserLocation(searchBytes);
+                }
+                else if (b == 0x28)
+                {
+                    searchBytes = new byte[data.Length - index];
+                    searchBytes = data.Skip(index).Take(data.Length - index).ToArray();
+                    return parserCommand(searchBytes);
+                }
+                index++;
+            }
+
+            return null;
+        }
+
+        //解析相关数据
+        private static string parserLocation(byte[] bytes)
+        {
+            //解包
+            var terminalNumArr = PacketUtil.decodePacket(bytes);
+            if (terminalNumArr == null)
+            {
+                endbytes = bytes;
+                return null;
+            }
+
+            if (terminalNumArr.Length < 13)
+            {
+                return null;
+            }
+
+            string packet = Common.ByteToHexStr(terminalNumArr);
+            var result = new Result();
+            int msgId = Common.SwapUInt16(BitConverter.ToUInt16(terminalNumArr, 1));
+            int attributes = Common.SwapUInt16(BitConverter.ToUInt16(terminalNumArr, 3));
+            int msgBodyLength = attributes & 0x3ff; // 0011 1111 1111 消息体
+            var deviceID = terminalNumArr.Skip(5).Take(6).ToArray();
+            result.DeviceID = Common.ByteToHexStr(deviceID).TrimStart('0');
+            int msgFlowId = Common.SwapUInt16(BitConverter.ToUInt16(terminalNumArr, 11));
+
+            var body = terminalNumArr.Skip(13).Take(msgBodyLength).ToArray();
+            if (msgId == 0x200)
+            {
+                LocationData dto= PacketUtil.parseLocationBody(body);
+                if (dto == null)
+                {
+                    return null;
+                }
+                dto.Index = msgFlowId;
+                dto.DataLength=msgBodyLength;
+                result.MsgType ="Location";
+                result.DataBody =dto;
+                string reply = PacketUtil.replyBinaryMessage(deviceID, msgFlowId);
+                result.ReplyMsg=reply;
+            }
+            else {
+                result.MsgType ="heartbeat";
+            }
+         return JsonConvert.SerializeObject(result);
+        }
+
+        /// <summary>
+        ///  "(860927031062377,2.20,Q0,BASE2,0,TIME,2)";
+        /// </summary>
+        /// <param name="bytes"></param>
+        /// <returns></returns>
+        private static string parserCommand(byte[] bytes)
+        {
+            
+             var result = new Result();
+            byte[] itembytes = null;
+            int headindex = Common.BytesIndexOf(bytes, 0x29)+1;
+            if (headindex > 0)
+            {
+                if (bytes.Length > headindex)
+                {
+                    endbytes = bytes.Skip(headindex).Take(bytes.Length - headindex).ToArray();
+                }
+                itembytes = bytes.Skip(0).Take(headindex).ToArray();
+            }
+            else {
+                endbytes=new byte[bytes.Length];
+                endbytes=bytes;
+            }
+
+            if(itembytes==null||itembytes.Length==0)return null;
+            string dataBody = Common.ByteToASCII(itembytes);
+
+          string[] itemList= dataBody.Replace("(","").Replace(")","").Split(',');
+          // DeviceId, DeviceVersion, DeviceType, CmdName, Statues, CmdString, CmdId
+            result.DeviceID=itemList[0];
+          string msgType= string.Empty;
+          if(itemList.Length>5)
+          {
+              msgType=itemList[3]+itemList[4];
+         }else
+         {
+             return null;
+         }
+            result.MsgType=msgType;
+            result.DataBody =dataBody;
+             string reply= string.Empty;
+          if(msgType.Equals("BASE2"))
+          {
+           if(itemList[5].ToUpper().Equals("TIME"))
+           {
+             reply=  PacketUtil.replyBASE2Message(itemList);
+          }
+          }
+             result.ReplyMsg =reply;
+            return JsonConvert.SerializeObject(result);
+        }
+
+    }
+}
