@@ -183,6 +183,7 @@ namespace RenbeNo
             locationData.GSMSignal = GSMSignal;
             locationData.GpsSignal = gpsSignal;
             locationData.Mileage = mileage;
+            locationData.Awaken = awaken;
 
             //电池电量            
             if (battery == 0xaa)

@@ -1,0 +1,105 @@
+using System;
+using BriteTia;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    public class BriteTiaTests
+    {
+        private static JToken Location(string body)
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Build("0200", "0007", body)));
+            Assert.Equal("Location", (string)result["MsgType"]);
+            return result["DataBody"];
+        }
+
+        [Fact]
+        public void LocationReportIsParsedAndAcknowledged()
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Build("0200", "0007", Frame.Fixed(status: "0004000C") + "300112D40155")));
+
+            Assert.Equal("12345678", (string)result["DeviceID"]);
+            Assert.Equal("Location", (string)result["MsgType"]);
+            var body = result["DataBody"];
+            Assert.Equal(7, (int)body["Index"]);
+            Assert.Equal(34, (int)body["DataLength"]);
+            Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 5), (DateTime)body["GpsTime"]);
+            Assert.Equal(-22.54321, (double)body["Latitude"], 6);
+            Assert.Equal(-114.123456, (double)body["Longitude"], 6);
+            Assert.Equal(1, (int)body["LocationType"]);
+            Assert.Equal(125, (int)body["Altitude"]);
+            Assert.Equal(10, (int)body["Speed"]);
+            Assert.Equal(126, (int)body["Direction"]);
+            Assert.Equal(18, (int)body["GSMSignal"]);
+            Assert.Equal(85, (int)body["Battery"]);
+            Assert.Equal(-1000, (double)body["Temperature"]);
+            Frame.AssertAck((string)result["ReplyMsg"], "0007");
+        }
+
+        [Fact]
+        public void OtherMessageIdIsHeartbeatWithoutReply()
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Build("0002", "0008", "")));
+
+            Assert.Equal("12345678", (string)result["DeviceID"]);
+            Assert.Equal("heartbeat", (string)result["MsgType"]);
+            Assert.Null((string)result["ReplyMsg"]);
+        }
+
+        [Fact]
+        public void TextCommandsGetTheirTypeAndBase2TimeIsAnswered()
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Text("(860927031062377,2.20,Q0,BASE,2,TIME,2)")));
+            Assert.Equal("860927031062377", (string)result["DeviceID"]);
+            Assert.Equal("BASE2", (string)result["MsgType"]);
+            Assert.Equal("(860927031062377,2.20,Q0,BASE,2,TIME,2)", (string)result["DataBody"]);
+            Frame.AssertTimeReply((string)result["ReplyMsg"], "860927031062377,2.20,Q0,BASE,2");
+
+            result = Frame.Json(DataParser.receiveData(Frame.Text("(860927031062377,2.20,Q0,LOCA,1,X)")));
+            Assert.Equal("LOCA1", (string)result["MsgType"]);
+            Assert.Equal("", (string)result["ReplyMsg"]);
+        }
+
+        [Fact]
+        public void InputSplitOverTwoCallsIsJoined()
+        {
+            string frame = Frame.Build("0200", "0009", Frame.Fixed());
+            Assert.Null(DataParser.receiveData(frame[..30]));
+            Assert.Equal(9, (int)Frame.Json(DataParser.receiveData(frame[30..]))["DataBody"]["Index"]);
+
+            string command = Frame.Text("(860927031062377,2.20,Q0,BASE,2,TIME,2)");
+            Assert.Null(DataParser.receiveData(command[..20]));
+            Assert.Equal("BASE2", (string)Frame.Json(DataParser.receiveData(command[20..]))["MsgType"]);
+        }
+
+        [Fact]
+        public void StatusItemAndTemperature()
+        {
+            var body = Location(Frame.Fixed(status: "00800000") + "DA0300050B" + "F80202EE");
+            Assert.Equal(5, (int)body["UnLockTime"]);
+            Assert.Equal(0, (int)body["LockStatus"]);
+            Assert.Equal(0, (int)body["LockRope"]);
+            Assert.Equal(1, (int)body["RunStatus"]);
+            Assert.Equal(0, (int)body["SimStatus"]);
+            Assert.Equal(1, (int)body["Awaken"]);
+            Assert.Equal(25.0, (double)body["Temperature"]);
+
+            body = Location(Frame.Fixed(status: "00800000") + "DA03000024" + "F802FFFF");
+            Assert.Equal(1, (int)body["LockStatus"]);
+            Assert.Equal(1, (int)body["LockRope"]);
+            Assert.Equal(0, (int)body["RunStatus"]);
+            Assert.Equal(1, (int)body["SimStatus"]);
+            Assert.Equal(4, (int)body["Awaken"]);
+            Assert.Equal(-1000, (double)body["Temperature"]);
+        }
+
+        [Fact]
+        public void UnmarkedShortOrTruncatedInputGivesNull()
+        {
+            Assert.Null(DataParser.receiveData("0102030405"));
+            Assert.Null(DataParser.receiveData(Frame.Text("(860927031062377,2.20,Q0,BASE,2)")));
+            Assert.Null(DataParser.receiveData(Frame.Build("0200", "0007", Frame.Fixed()[..54])));
+        }
+    }
+}

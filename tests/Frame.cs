@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Builds the frames and commands that the tests send, and reads what receiveData returns.
+    /// </summary>
+    public static class Frame
+    {
+        public const string Terminal = "000012345678";
+
+        /// <summary>
+        /// 7E, message id, attributes (body length), terminal, flow id, body, XOR check byte, 7E,
+        /// with 7E and 7D escaped as 7D 02 and 7D 01.
+        /// </summary>
+        public static string Build(string msgId, string flowId, string body)
+        {
+            byte[] raw = Convert.FromHexString(msgId + (body.Length / 2).ToString("X4") + Terminal + flowId + body);
+            byte check = 0;
+            foreach (byte b in raw)
+                check ^= b;
+            var sb = new StringBuilder("7E");
+            foreach (byte b in raw.Append(check))
+                sb.Append(b == 0x7E ? "7D02" : b == 0x7D ? "7D01" : b.ToString("X2"));
+            return sb.Append("7E").ToString();
+        }
+
+        /// <summary>
+        /// The 28 fixed bytes of a 0x0200 body: latitude 22.543210, longitude 114.123456,
+        /// altitude 0x7D, speed 10.0, direction 0x7E, time 2024-01-02 03:04:05.
+        /// </summary>
+        public static string Fixed(string alarm = "00000000", string status = "00000000")
+        {
+            return alarm + status + "0157FB6A06CD62C0007D0064007E240102030405";
+        }
+
+        public static string Text(string command)
+        {
+            return Convert.ToHexString(Encoding.ASCII.GetBytes(command));
+        }
+
+        public static JObject Json(string result)
+        {
+            return result == null ? null : JObject.Parse(result);
+        }
+
+        /// <summary>
+        /// The bytes between the reply's 7E flags with the escapes undone.
+        /// </summary>
+        public static byte[] Unwrap(string reply)
+        {
+            Assert.Matches("^7E([0-9A-F]{2})+7E$", reply);
+            byte[] raw = Convert.FromHexString(reply[2..^2]);
+            var bytes = new List<byte>();
+            for (int i = 0; i < raw.Length; i++)
+                bytes.Add(raw[i] != 0x7D ? raw[i] : raw[++i] == 0x01 ? (byte)0x7D : (byte)0x7E);
+            Assert.DoesNotContain((byte)0x7E, raw);
+            return bytes.ToArray();
+        }
+
+        /// <summary>
+        /// Checks the 0x8001 acknowledgement: terminal, a flow id of its own, the answered flow
+        /// id, 0200, result 0, and an XOR check byte.
+        /// </summary>
+        public static void AssertAck(string reply, string flowId)
+        {
+            byte[] ack = Unwrap(reply);
+            Assert.Equal(18, ack.Length);
+            Assert.Equal("80010005" + Terminal, Convert.ToHexString(ack, 0, 10));
+            Assert.Equal(flowId + "020000", Convert.ToHexString(ack, 12, 5));
+            Assert.Equal(0, ack.Aggregate(0, (x, b) => x ^ b));
+        }
+
+        /// <summary>
+        /// The reply to a BASE2 TIME request: the first five fields and the UTC time.
+        /// </summary>
+        public static void AssertTimeReply(string reply, string fields)
+        {
+            Assert.StartsWith("(" + fields + ",", reply);
+            Assert.EndsWith(")", reply);
+            var time = DateTime.ParseExact(reply[(fields.Length + 2)..^1], "yyyyMMddHHmmss", null);
+            Assert.InRange((DateTime.UtcNow - time).TotalSeconds, -1, 60);
+        }
+    }
+}

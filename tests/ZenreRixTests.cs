@@ -1,0 +1,146 @@
+using Newtonsoft.Json.Linq;
+using Xunit;
+using ZenreRix;
+
+namespace Tests
+{
+    public class ZenreRixTests
+    {
+        private static JToken Location(string body)
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Build("0200", "0007", body)));
+            Assert.Equal("Location", (string)result["MsgType"]);
+            return result["DataBody"];
+        }
+
+        [Fact]
+        public void LocationReportIsParsedAndAcknowledged()
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Build("0200", "0007", Frame.Fixed("00000010", "0000000C") + "300112D40155")));
+
+            Assert.Equal("12345678", (string)result["DeviceID"]);
+            Assert.Equal("Location", (string)result["MsgType"]);
+            var body = result["DataBody"];
+            Assert.Equal(7, (int)body["Index"]);
+            Assert.Equal(34, (int)body["DataLength"]);
+            Assert.Equal(new System.DateTime(2024, 1, 2, 3, 4, 5), (System.DateTime)body["GpsTime"]);
+            Assert.Equal(-22.54321, (double)body["Latitude"], 6);
+            Assert.Equal(-114.123456, (double)body["Longitude"], 6);
+            Assert.Equal(125, (int)body["Altitude"]);
+            Assert.Equal(10, (int)body["Speed"]);
+            Assert.Equal(126, (int)body["Direction"]);
+            Assert.Equal(2, (int)body["Alarm"]);
+            Assert.Equal(18, (int)body["GSMSignal"]);
+            Assert.Equal(85, (int)body["Battery"]);
+            Frame.AssertAck((string)result["ReplyMsg"], "0007");
+        }
+
+        [Fact]
+        public void OtherMessageIdIsHeartbeatWithoutReply()
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Build("0002", "0008", "")));
+
+            Assert.Equal("12345678", (string)result["DeviceID"]);
+            Assert.Equal("heartbeat", (string)result["MsgType"]);
+            Assert.Null((string)result["ReplyMsg"]);
+        }
+
+        [Fact]
+        public void TextCommandsGetTheirTypeAndBase2TimeIsAnswered()
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Text("(864000000000001,1,Q0,BASE,2,TIME)")));
+            Assert.Equal("864000000000001", (string)result["DeviceID"]);
+            Assert.Equal("BASE2", (string)result["MsgType"]);
+            Assert.Equal("(864000000000001,1,Q0,BASE,2,TIME)", (string)result["DataBody"]);
+            Frame.AssertTimeReply((string)result["ReplyMsg"], "864000000000001,1,Q0,BASE,2");
+
+            result = Frame.Json(DataParser.receiveData(Frame.Text("(864000000000001,1,Q0,LOCA,1,X)")));
+            Assert.Equal("LOCA1", (string)result["MsgType"]);
+            Assert.Equal("", (string)result["ReplyMsg"]);
+        }
+
+        [Fact]
+        public void InputSplitOverTwoCallsIsJoined()
+        {
+            string frame = Frame.Build("0200", "0009", Frame.Fixed());
+            Assert.Null(DataParser.receiveData(frame[..30]));
+            Assert.Equal(9, (int)Frame.Json(DataParser.receiveData(frame[30..]))["DataBody"]["Index"]);
+
+            string command = Frame.Text("(864000000000001,1,Q0,BASE,2,TIME)");
+            Assert.Null(DataParser.receiveData(command[..20]));
+            Assert.Equal("BASE2", (string)Frame.Json(DataParser.receiveData(command[20..]))["MsgType"]);
+        }
+
+        [Fact]
+        public void FirstAlarmBitInOrderWins()
+        {
+            Assert.Equal(1, (int)Location(Frame.Fixed("00000012"))["Alarm"]);
+            Assert.Equal(18, (int)Location(Frame.Fixed("20800000"))["Alarm"]);
+            Assert.Equal(-1, (int)Location(Frame.Fixed("00200001"))["Alarm"]);
+        }
+
+        [Fact]
+        public void LockEventTypesReadPasswordFenceAndCard()
+        {
+            var lockEvent = Location(Frame.Fixed() + "0B0801313233343536" + "05")["LockEvent"];
+            Assert.Equal(1, (int)lockEvent["Type"]);
+            Assert.Equal("123456", (string)lockEvent["Password"]);
+            Assert.Equal(5, (int)lockEvent["FenceId"]);
+            Assert.Equal(1, (int)lockEvent["UnLockStatus"]);
+
+            lockEvent = Location(Frame.Fixed() + "0B0802313233343536FF")["LockEvent"];
+            Assert.Equal(-1, (int)lockEvent["FenceId"]);
+            Assert.Equal(0, (int)lockEvent["UnLockStatus"]);
+
+            lockEvent = Location(Frame.Fixed() + "0B052212345678")["LockEvent"];
+            Assert.Equal("0305419896", (string)lockEvent["CardNo"]);
+            Assert.Equal(1, (int)lockEvent["UnLockStatus"]);
+
+            lockEvent = Location(Frame.Fixed() + "0B052B00000000")["LockEvent"];
+            Assert.Null((string)lockEvent["CardNo"]);
+        }
+
+        [Fact]
+        public void BatteryEventWifiAndCellItems()
+        {
+            var body = Location(Frame.Fixed()
+                + "331701001904E2FFFFFF9C02EEFF5000000064FFFE000003E8"
+                + "E50801AABBCCDDEEFFC4"
+                + "32090306112233445566C4"
+                + "FD0901CC000000ABCD1234");
+
+            var battery = body["BEvent"];
+            Assert.Equal(1, (int)battery["Type"]);
+            Assert.Equal(1, (int)battery["JiyaStatus"]);
+            Assert.Equal(0, (int)battery["HighTemp"]);
+            Assert.Equal(3, (int)battery["BatterChargeProtect"]);
+            Assert.Equal(12.5, (double)battery["BatteryVol"], 6);
+            Assert.Equal(-1.0, (double)battery["BatteryFlow"], 6);
+            Assert.Equal(25.0, (double)battery["BatteryTemp"], 6);
+            Assert.Equal(-1, (int)battery["BatterySOC"]);
+            Assert.Equal(80, (int)battery["BatterySOH"]);
+            Assert.Equal(100, (long)battery["BatteryCount"]);
+            Assert.Equal(-2, (int)battery["BatteryVibValue"]);
+            Assert.Equal(1000, (long)battery["BatteryMax"]);
+
+            var wifi = Assert.Single(body["WifiList"]);
+            Assert.Equal("AA:BB:CC:DD:EE:FF", (string)wifi["BssId"]);
+            Assert.Equal(-60, (int)wifi["Rssi"]);
+            Assert.Equal(6, (int)body["ChannelNumber"]);
+            Assert.Equal("11:22:33:44:55:66", (string)body["WIFIInfo"]["BssId"]);
+            Assert.Equal(-60, (int)body["WIFIInfo"]["Rssi"]);
+
+            Assert.Equal(460, (int)body["MCC"]);
+            Assert.Equal(0, (int)body["MNC"]);
+            Assert.Equal(43981, (long)body["CELLID"]);
+            Assert.Equal(4660, (int)body["LAC"]);
+        }
+
+        [Fact]
+        public void UnmarkedOrShortInputGivesNull()
+        {
+            Assert.Null(DataParser.receiveData("0102030405"));
+            Assert.Null(DataParser.receiveData(Frame.Text("(864000000000001,1,Q0,BASE,2)")));
+        }
+    }
+}
