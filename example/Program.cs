@@ -12,6 +12,7 @@ namespace Example
         private static readonly Dictionary<string, Func<string, string>> parts = new Dictionary<string, Func<string, string>>
         {
             { "RenbeNo", RenbeNo.DataParser.receiveData },
+            { "Jt705DataParser", Jt705DataParser.DataParser.receiveData },
             { "BriteTia", BriteTia.DataParser.receiveData },
             { "ZenreRix", ZenreRix.DataParser.receiveData },
         };

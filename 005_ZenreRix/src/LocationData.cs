@@ -145,6 +145,10 @@ namespace ZenreRix
         /// </summary>
         public int TypeConnectStatus { get; set; }
         /// <summary>
+        /// 主电源欠压 [0.正常 1.欠压]
+        /// </summary>
+        public int MainBatteryStatus { get; set; }
+        /// <summary>
         /// 高压采集电池状态	[正常，异常]
         /// </summary>
         public int SubBatteryStatus { get; set; }

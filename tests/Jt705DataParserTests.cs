@@ -1,0 +1,136 @@
+using System;
+using Jt705DataParser;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    public class Jt705DataParserTests
+    {
+        private static JToken Location(string body)
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Build("0200", "0007", body)));
+            Assert.Equal("Location", (string)result["MsgType"]);
+            return result["DataBody"];
+        }
+
+        [Fact]
+        public void LocationReportIsParsedAndAcknowledged()
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Build("0200", "0007", Frame.Fixed("00000010", "0000008C") + "300112D40155")));
+
+            Assert.Equal("12345678", (string)result["DeviceID"]);
+            Assert.Equal("Location", (string)result["MsgType"]);
+            var body = result["DataBody"];
+            Assert.Equal(7, (int)body["Index"]);
+            Assert.Equal(34, (int)body["DataLength"]);
+            Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 5), (DateTime)body["GpsTime"]);
+            Assert.Equal(-22.54321, (double)body["Latitude"], 6);
+            Assert.Equal(-114.123456, (double)body["Longitude"], 6);
+            Assert.Equal(125, (int)body["Altitude"]);
+            Assert.Equal(10, (int)body["Speed"]);
+            Assert.Equal(126, (int)body["Direction"]);
+            Assert.Equal(2, (int)body["Alarm"]);
+            Assert.Equal(1, (int)body["MainBatteryStatus"]);
+            Assert.Equal(18, (int)body["GSMSignal"]);
+            Assert.Equal(85, (int)body["Battery"]);
+            Frame.AssertAck((string)result["ReplyMsg"], "0007");
+        }
+
+        [Fact]
+        public void OtherMessageIdIsHeartbeatWithoutReply()
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Build("0002", "0008", "")));
+
+            Assert.Equal("12345678", (string)result["DeviceID"]);
+            Assert.Equal("heartbeat", (string)result["MsgType"]);
+            Assert.Null((string)result["ReplyMsg"]);
+        }
+
+        [Fact]
+        public void TextCommandsGetTheirTypeAndBase2TimeIsAnswered()
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Text("(864000000000001,1,Q0,BASE,2,TIME)")));
+            Assert.Equal("864000000000001", (string)result["DeviceID"]);
+            Assert.Equal("BASE2", (string)result["MsgType"]);
+            Assert.Equal("(864000000000001,1,Q0,BASE,2,TIME)", (string)result["DataBody"]);
+            Frame.AssertTimeReply((string)result["ReplyMsg"], "864000000000001,1,Q0,BASE,2");
+
+            result = Frame.Json(DataParser.receiveData(Frame.Text("(864000000000001,1,Q0,LOCA,1,X)")));
+            Assert.Equal("LOCA1", (string)result["MsgType"]);
+            Assert.Equal("", (string)result["ReplyMsg"]);
+        }
+
+        [Fact]
+        public void InputSplitOverTwoCallsIsJoined()
+        {
+            string frame = Frame.Build("0200", "0009", Frame.Fixed());
+            Assert.Null(DataParser.receiveData(frame[..30]));
+            Assert.Equal(9, (int)Frame.Json(DataParser.receiveData(frame[30..]))["DataBody"]["Index"]);
+
+            string command = Frame.Text("(864000000000001,1,Q0,BASE,2,TIME)");
+            Assert.Null(DataParser.receiveData(command[..20]));
+            Assert.Equal("BASE2", (string)Frame.Json(DataParser.receiveData(command[20..]))["MsgType"]);
+        }
+
+        [Fact]
+        public void FirstAlarmInOrderWinsWithBits13To15AsOneCode()
+        {
+            Assert.Equal(0x01, (int)Location(Frame.Fixed("00000012"))["Alarm"]);
+            Assert.Equal(0x0B, (int)Location(Frame.Fixed("00016000"))["Alarm"]);
+            Assert.Equal(0x0D, (int)Location(Frame.Fixed("0000A000"))["Alarm"]);
+            Assert.Equal(0x0E, (int)Location(Frame.Fixed("0001C000"))["Alarm"]);
+            Assert.Equal(0x17, (int)Location(Frame.Fixed("30000000"))["Alarm"]);
+            Assert.Equal(-1, (int)Location(Frame.Fixed("0E000401"))["Alarm"]);
+        }
+
+        [Fact]
+        public void LockEventsReadPasswordAndCardOrReplaceTheAlarm()
+        {
+            var body = Location(Frame.Fixed("00000002") + "0B0801313233343536" + "05");
+            Assert.Equal(1, (int)body["Alarm"]);
+            Assert.Equal("123456", (string)body["LockEvent"]["Password"]);
+            Assert.Equal(5, (int)body["LockEvent"]["FenceId"]);
+            Assert.Equal(1, (int)body["LockEvent"]["UnLockStatus"]);
+
+            body = Location(Frame.Fixed("00000002") + "0B052212345678");
+            Assert.Equal("0305419896", (string)body["LockEvent"]["CardNo"]);
+
+            Assert.Equal(0x19, (int)Location(Frame.Fixed("00000002") + "0B0114")["Alarm"]);
+            Assert.Equal(0x1A, (int)Location(Frame.Fixed() + "0B0115")["Alarm"]);
+            Assert.Equal(0x1B, (int)Location(Frame.Fixed() + "0B0116")["Alarm"]);
+            body = Location(Frame.Fixed() + "0B0117");
+            Assert.Equal(0x1C, (int)body["Alarm"]);
+            Assert.Equal(0x17, (int)body["LockEvent"]["Type"]);
+        }
+
+        [Fact]
+        public void PostureBackBatteryErrorCodeAndCellItems()
+        {
+            var body = Location(Frame.Fixed()
+                + "0C060001FFFF8000"
+                + "D604500172" + "01"
+                + "D8050102030405"
+                + "FD0901CC000000ABCD1234");
+
+            Assert.Equal("x:1;y:-1;z:32768", (string)body["Posture"]);
+            Assert.Equal(80, (int)body["BackBatteryPercent"]);
+            Assert.Equal(3.7, (double)body["BackBatteryVol"], 6);
+            Assert.Equal(1, (int)body["BackBatteryStatus"]);
+            Assert.Equal(2, ((JObject)body["ErrorCodeMap"]).Count);
+            Assert.Equal(2, (int)body["ErrorCodeMap"]["1"]);
+            Assert.Equal(4, (int)body["ErrorCodeMap"]["3"]);
+            Assert.Equal(460, (int)body["MCC"]);
+            Assert.Equal(0, (int)body["MNC"]);
+            Assert.Equal(43981, (long)body["CELLID"]);
+            Assert.Equal(4660, (int)body["LAC"]);
+        }
+
+        [Fact]
+        public void UnmarkedOrShortInputGivesNull()
+        {
+            Assert.Null(DataParser.receiveData("0102030405"));
+            Assert.Null(DataParser.receiveData(Frame.Text("(864000000000001,1,Q0,BASE,2)")));
+        }
+    }
+}
