@@ -11,6 +11,7 @@ namespace Example
     {
         private static readonly Dictionary<string, Func<string, string>> parts = new Dictionary<string, Func<string, string>>
         {
+            { "BraroMex", BraroMex.DataParser.receiveData },
             { "RenbeNo", RenbeNo.DataParser.receiveData },
             { "Jt705DataParser", Jt705DataParser.DataParser.receiveData },
             { "BriteTia", BriteTia.DataParser.receiveData },

@@ -1,0 +1,175 @@
+using System;
+using BraroMex;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    public class BraroMexTests
+    {
+        private static JToken Location(string body)
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Build("0200", "0007", body)));
+            Assert.Equal("Location", (string)result["MsgType"]);
+            return result["DataBody"];
+        }
+
+        [Fact]
+        public void LocationReportIsParsedAndAcknowledged()
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Build("0200", "0007", Frame.Fixed("00000004", "0000000C") + "300112D40155")));
+
+            Assert.Equal("12345678", (string)result["DeviceID"]);
+            Assert.Equal("Location", (string)result["MsgType"]);
+            var body = result["DataBody"];
+            Assert.Equal(7, (int)body["Index"]);
+            Assert.Equal(34, (int)body["DataLength"]);
+            Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 5), (DateTime)body["GpsTime"]);
+            Assert.Equal(-22.54321, (double)body["Latitude"]);
+            Assert.Equal(-114.123456, (double)body["Longitude"]);
+            Assert.Equal(125, (int)body["Altitude"]);
+            Assert.Equal(10, (int)body["Speed"]);
+            Assert.Equal(126, (int)body["Direction"]);
+            Assert.Equal(1, (int)body["Alarm"]);
+            Assert.Equal(18, (int)body["GSMSignal"]);
+            Assert.Equal(85, (int)body["Battery"]);
+            Frame.AssertAck((string)result["ReplyMsg"], "0007");
+        }
+
+        [Fact]
+        public void OtherMessageIdIsHeartbeatWithoutReply()
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Build("0002", "0008", "")));
+
+            Assert.Equal("12345678", (string)result["DeviceID"]);
+            Assert.Equal("heartbeat", (string)result["MsgType"]);
+            Assert.Null((string)result["ReplyMsg"]);
+        }
+
+        [Fact]
+        public void TextCommandsGetTheirTypeAndBase2TimeIsAnswered()
+        {
+            var result = Frame.Json(DataParser.receiveData(Frame.Text("(864000000000001,1,Q0,BASE,2,TIME)")));
+            Assert.Equal("864000000000001", (string)result["DeviceID"]);
+            Assert.Equal("BASE2", (string)result["MsgType"]);
+            Assert.Equal("(864000000000001,1,Q0,BASE,2,TIME)", (string)result["DataBody"]);
+            Frame.AssertTimeReply((string)result["ReplyMsg"], "864000000000001,1,Q0,BASE,2");
+
+            result = Frame.Json(DataParser.receiveData(Frame.Text("(864000000000001,1,Q0,LOCA,1,X)")));
+            Assert.Equal("LOCA1", (string)result["MsgType"]);
+            Assert.Equal("", (string)result["ReplyMsg"]);
+        }
+
+        [Fact]
+        public void InputSplitOverTwoCallsIsJoined()
+        {
+            string frame = Frame.Build("0200", "0009", Frame.Fixed());
+            Assert.Null(DataParser.receiveData(frame[..30]));
+            Assert.Equal(9, (int)Frame.Json(DataParser.receiveData(frame[30..]))["DataBody"]["Index"]);
+
+            string command = Frame.Text("(864000000000001,1,Q0,BASE,2,TIME)");
+            Assert.Null(DataParser.receiveData(command[..20]));
+            Assert.Equal("BASE2", (string)Frame.Json(DataParser.receiveData(command[20..]))["MsgType"]);
+        }
+
+        [Fact]
+        public void FirstAlarmInOrderWinsAndPairedBitsCountOnlyAlone()
+        {
+            Assert.Equal(1, (int)Location(Frame.Fixed("0000008C"))["Alarm"]);
+            Assert.Equal(4, (int)Location(Frame.Fixed("00000800"))["Alarm"]);
+            Assert.Equal(5, (int)Location(Frame.Fixed("00000400"))["Alarm"]);
+            Assert.Equal(6, (int)Location(Frame.Fixed("00002000"))["Alarm"]);
+            Assert.Equal(7, (int)Location(Frame.Fixed("00001000"))["Alarm"]);
+            Assert.Equal(8, (int)Location(Frame.Fixed("00010C00"))["Alarm"]);
+            Assert.Equal(9, (int)Location(Frame.Fixed("02000000"))["Alarm"]);
+            Assert.Equal(10, (int)Location(Frame.Fixed("01000000"))["Alarm"]);
+            Assert.Equal(11, (int)Location(Frame.Fixed("08000000"))["Alarm"]);
+            Assert.Equal(12, (int)Location(Frame.Fixed("04000000"))["Alarm"]);
+            Assert.Equal(13, (int)Location(Frame.Fixed("2F003000"))["Alarm"]);
+            Assert.Equal(-1, (int)Location(Frame.Fixed("00000003"))["Alarm"]);
+        }
+
+        [Fact]
+        public void StatusFields()
+        {
+            var body = Location(Frame.Fixed(status: "4F821480"));
+            Assert.Equal(1, (int)body["Dismantle"]);
+            Assert.Equal(1, (int)body["DataType"]);
+            Assert.Equal(1, (int)body["MotionStatus"]);
+            Assert.Equal(1, (int)body["DoorStatus"]);
+            Assert.Equal(1, (int)body["CheckSelf"]);
+            Assert.Equal(1, (int)body["ExtraCharge"]);
+            Assert.Equal(15, (int)body["Awaken"]);
+
+            body = Location(Frame.Fixed(status: "35000C00"));
+            Assert.Equal(0, (int)body["Dismantle"]);
+            Assert.Equal(0, (int)body["DataType"]);
+            Assert.Equal(0, (int)body["DoorStatus"]);
+            Assert.Equal(0, (int)body["ExtraCharge"]);
+            Assert.Equal(5, (int)body["Awaken"]);
+        }
+
+        [Fact]
+        public void MalfunctionGeneralAlarmAndSensorItems()
+        {
+            var body = Location(Frame.Fixed()
+                + "D8050102030405"
+                + "EA2C" + "00" + "100F" + "0001" + "01" + "000002BC" + "000002EE" + "00000190"
+                + "13020064" + "140203E8" + "15020258" + "160202EE" + "21020007" + "22040000003C"
+                + "F7020258" + "F80202EE"
+                + "FB0A41424344313233340000");
+
+            Assert.Equal(2, ((JArray)body["MalfunctionList"]).Count);
+            Assert.Equal(3, (int)body["MalfunctionList"][1]["TroubleType"]);
+            Assert.Equal(4, (int)body["MalfunctionList"][1]["TroubleCode"]);
+            Assert.Equal("Alarm Name:External high temperature alarm,Type:Temperature,Up:20,Current:25,Down:-10", (string)body["ExtraAlarmInfo"]);
+            Assert.Equal(100, (int)body["ExtraIlluminance"]);
+            Assert.Equal(1000, (int)body["ExtraAirPressure"]);
+            Assert.Equal(60.0, (double)body["ExtraHumidity"]);
+            Assert.Equal(25.0, (double)body["ExtraTemperature"]);
+            Assert.Equal(7, (int)body["ExtraAlarmFlowId"]);
+            Assert.Equal(60, (long)body["ExtraAlarmKeepTime"]);
+            Assert.Equal(60.0, (double)body["Humidity"]);
+            Assert.Equal(25.0, (double)body["Temperature"]);
+            Assert.Equal("ABCD1234", (string)body["ContainerName"]);
+        }
+
+        [Fact]
+        public void AlarmTextSaysLowOrHigh()
+        {
+            Assert.Equal("Name:High Temperature,Up:20,Current:25,Down:-10",
+                (string)Location(Frame.Fixed() + "F30D01000002BC000002EE00000190")["AlarmInfo"]);
+            Assert.Equal("Name:Low Humidity,Up:80,Current:10,Down:20",
+                (string)Location(Frame.Fixed() + "F30D02" + "00000320" + "00000064" + "000000C8")["AlarmInfo"]);
+            Assert.Equal("Name:Low Illuminance,Up:800,Current:100,Down:200",
+                (string)Location(Frame.Fixed() + "F30D03" + "00000320" + "00000064" + "000000C8")["AlarmInfo"]);
+        }
+
+        [Fact]
+        public void CellItemInItsThreeForms()
+        {
+            var body = Location(Frame.Fixed() + "FD0901CC000000ABCD1234");
+            Assert.Equal(460, (int)body["MCC"]);
+            Assert.Equal(0, (int)body["MNC"]);
+            Assert.Equal(43981, (long)body["CELLID"]);
+            Assert.Equal(4660, (int)body["LAC"]);
+
+            body = Location(Frame.Fixed() + "FD0A01CC00010000ABCD1234");
+            Assert.Equal(1, (int)body["MNC"]);
+            Assert.Equal(43981, (long)body["CELLID"]);
+            Assert.Equal(4660, (int)body["LAC"]);
+
+            body = Location(Frame.Fixed() + "FD0C01CC00010000ABCD00012345");
+            Assert.Equal(1, (int)body["MNC"]);
+            Assert.Equal(43981, (long)body["CELLID"]);
+            Assert.Equal(0x12345, (int)body["LAC"]);
+        }
+
+        [Fact]
+        public void UnmarkedOrShortInputGivesNull()
+        {
+            Assert.Null(DataParser.receiveData("0102030405"));
+            Assert.Null(DataParser.receiveData(Frame.Text("(864000000000001,1,Q0,BASE,2)")));
+        }
+    }
+}
