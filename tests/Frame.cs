@@ -76,15 +76,70 @@ namespace Tests
             Assert.Equal(0, ack.Aggregate(0, (x, b) => x ^ b));
         }
 
+        public const string TimeRequest = "(864000000000001,1,Q0,BASE,2,TIME)";
+
         /// <summary>
-        /// The reply to a BASE2 TIME request: the first five fields and the UTC time.
+        /// The DataBody of a frame that must give a Location result.
         /// </summary>
-        public static void AssertTimeReply(string reply, string fields)
+        public static JToken Location(Func<string, string> receiveData, string frame)
         {
-            Assert.StartsWith("(" + fields + ",", reply);
+            var result = Json(receiveData(frame));
+            Assert.Equal("Location", (string)result["MsgType"]);
+            return result["DataBody"];
+        }
+
+        /// <summary>
+        /// A message id other than the location ones gives heartbeat with no reply.
+        /// </summary>
+        public static void AssertHeartbeat(Func<string, string> receiveData, string frame)
+        {
+            var result = Json(receiveData(frame));
+            Assert.Equal("12345678", (string)result["DeviceID"]);
+            Assert.Equal("heartbeat", (string)result["MsgType"]);
+            Assert.Null((string)result["ReplyMsg"]);
+        }
+
+        /// <summary>
+        /// A BASE2 TIME request is answered with the UTC time; another command gets the type of
+        /// fields 3 and 4 and an empty reply.
+        /// </summary>
+        public static void AssertCommands(Func<string, string> receiveData)
+        {
+            var result = Json(receiveData(Text(TimeRequest)));
+            Assert.Equal("864000000000001", (string)result["DeviceID"]);
+            Assert.Equal("BASE2", (string)result["MsgType"]);
+            Assert.Equal(TimeRequest, (string)result["DataBody"]);
+            string reply = (string)result["ReplyMsg"];
+            Assert.StartsWith("(864000000000001,1,Q0,BASE,2,", reply);
             Assert.EndsWith(")", reply);
-            var time = DateTime.ParseExact(reply[(fields.Length + 2)..^1], "yyyyMMddHHmmss", null);
+            var time = DateTime.ParseExact(reply[29..^1], "yyyyMMddHHmmss", null);
             Assert.InRange((DateTime.UtcNow - time).TotalSeconds, -1, 60);
+
+            result = Json(receiveData(Text("(864000000000001,1,Q0,LOCA,1,X)")));
+            Assert.Equal("LOCA1", (string)result["MsgType"]);
+            Assert.Equal("", (string)result["ReplyMsg"]);
+        }
+
+        /// <summary>
+        /// A frame (flow id 9) and a command cut across two calls give null, then the result.
+        /// </summary>
+        public static void AssertSplit(Func<string, string> receiveData, string frame)
+        {
+            Assert.Null(receiveData(frame[..30]));
+            Assert.Equal(9, (int)Json(receiveData(frame[30..]))["DataBody"]["Index"]);
+
+            string command = Text(TimeRequest);
+            Assert.Null(receiveData(command[..20]));
+            Assert.Equal("BASE2", (string)Json(receiveData(command[20..]))["MsgType"]);
+        }
+
+        /// <summary>
+        /// Input with no 7E or '(' and a command of fewer than six fields give null.
+        /// </summary>
+        public static void AssertUnmarkedOrShortCommandGivesNull(Func<string, string> receiveData)
+        {
+            Assert.Null(receiveData("0102030405"));
+            Assert.Null(receiveData(Text("(864000000000001,1,Q0,BASE,2)")));
         }
     }
 }

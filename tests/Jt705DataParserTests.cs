@@ -9,9 +9,7 @@ namespace Tests
     {
         private static JToken Location(string body)
         {
-            var result = Frame.Json(DataParser.receiveData(Frame.Build("0200", "0007", body)));
-            Assert.Equal("Location", (string)result["MsgType"]);
-            return result["DataBody"];
+            return Frame.Location(DataParser.receiveData, Frame.Build("0200", "0007", body));
         }
 
         [Fact]
@@ -40,37 +38,19 @@ namespace Tests
         [Fact]
         public void OtherMessageIdIsHeartbeatWithoutReply()
         {
-            var result = Frame.Json(DataParser.receiveData(Frame.Build("0002", "0008", "")));
-
-            Assert.Equal("12345678", (string)result["DeviceID"]);
-            Assert.Equal("heartbeat", (string)result["MsgType"]);
-            Assert.Null((string)result["ReplyMsg"]);
+            Frame.AssertHeartbeat(DataParser.receiveData, Frame.Build("0002", "0008", ""));
         }
 
         [Fact]
         public void TextCommandsGetTheirTypeAndBase2TimeIsAnswered()
         {
-            var result = Frame.Json(DataParser.receiveData(Frame.Text("(864000000000001,1,Q0,BASE,2,TIME)")));
-            Assert.Equal("864000000000001", (string)result["DeviceID"]);
-            Assert.Equal("BASE2", (string)result["MsgType"]);
-            Assert.Equal("(864000000000001,1,Q0,BASE,2,TIME)", (string)result["DataBody"]);
-            Frame.AssertTimeReply((string)result["ReplyMsg"], "864000000000001,1,Q0,BASE,2");
-
-            result = Frame.Json(DataParser.receiveData(Frame.Text("(864000000000001,1,Q0,LOCA,1,X)")));
-            Assert.Equal("LOCA1", (string)result["MsgType"]);
-            Assert.Equal("", (string)result["ReplyMsg"]);
+            Frame.AssertCommands(DataParser.receiveData);
         }
 
         [Fact]
         public void InputSplitOverTwoCallsIsJoined()
         {
-            string frame = Frame.Build("0200", "0009", Frame.Fixed());
-            Assert.Null(DataParser.receiveData(frame[..30]));
-            Assert.Equal(9, (int)Frame.Json(DataParser.receiveData(frame[30..]))["DataBody"]["Index"]);
-
-            string command = Frame.Text("(864000000000001,1,Q0,BASE,2,TIME)");
-            Assert.Null(DataParser.receiveData(command[..20]));
-            Assert.Equal("BASE2", (string)Frame.Json(DataParser.receiveData(command[20..]))["MsgType"]);
+            Frame.AssertSplit(DataParser.receiveData, Frame.Build("0200", "0009", Frame.Fixed()));
         }
 
         [Fact]
@@ -129,8 +109,7 @@ namespace Tests
         [Fact]
         public void UnmarkedOrShortInputGivesNull()
         {
-            Assert.Null(DataParser.receiveData("0102030405"));
-            Assert.Null(DataParser.receiveData(Frame.Text("(864000000000001,1,Q0,BASE,2)")));
+            Frame.AssertUnmarkedOrShortCommandGivesNull(DataParser.receiveData);
         }
     }
 }
