@@ -76,6 +76,32 @@ namespace Tests
             Assert.Equal(0, ack.Aggregate(0, (x, b) => x ^ b));
         }
 
+        /// <summary>
+        /// Sends a 0x0200 report (flow id 7, the fixed fields and the items GSM 18 and battery 85),
+        /// checks the fields every part reads the same way and the acknowledgement, and returns
+        /// the DataBody.
+        /// </summary>
+        public static JToken AssertLocationReport(Func<string, string> receiveData, string alarm, string status)
+        {
+            var result = Json(receiveData(Build("0200", "0007", Fixed(alarm, status) + "300112D40155")));
+
+            Assert.Equal("12345678", (string)result["DeviceID"]);
+            Assert.Equal("Location", (string)result["MsgType"]);
+            var body = result["DataBody"];
+            Assert.Equal(7, (int)body["Index"]);
+            Assert.Equal(34, (int)body["DataLength"]);
+            Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 5), (DateTime)body["GpsTime"]);
+            Assert.Equal(-22.54321, (double)body["Latitude"], 6);
+            Assert.Equal(-114.123456, (double)body["Longitude"], 6);
+            Assert.Equal(125, (int)body["Altitude"]);
+            Assert.Equal(10, (int)body["Speed"]);
+            Assert.Equal(126, (int)body["Direction"]);
+            Assert.Equal(18, (int)body["GSMSignal"]);
+            Assert.Equal(85, (int)body["Battery"]);
+            AssertAck((string)result["ReplyMsg"], "0007");
+            return body;
+        }
+
         public const string TimeRequest = "(864000000000001,1,Q0,BASE,2,TIME)";
 
         /// <summary>

@@ -1,4 +1,3 @@
-using System;
 using Jt705DataParser;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -15,24 +14,9 @@ namespace Tests
         [Fact]
         public void LocationReportIsParsedAndAcknowledged()
         {
-            var result = Frame.Json(DataParser.receiveData(Frame.Build("0200", "0007", Frame.Fixed("00000010", "0000008C") + "300112D40155")));
-
-            Assert.Equal("12345678", (string)result["DeviceID"]);
-            Assert.Equal("Location", (string)result["MsgType"]);
-            var body = result["DataBody"];
-            Assert.Equal(7, (int)body["Index"]);
-            Assert.Equal(34, (int)body["DataLength"]);
-            Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 5), (DateTime)body["GpsTime"]);
-            Assert.Equal(-22.54321, (double)body["Latitude"], 6);
-            Assert.Equal(-114.123456, (double)body["Longitude"], 6);
-            Assert.Equal(125, (int)body["Altitude"]);
-            Assert.Equal(10, (int)body["Speed"]);
-            Assert.Equal(126, (int)body["Direction"]);
+            var body = Frame.AssertLocationReport(DataParser.receiveData, "00000010", "0000008C");
             Assert.Equal(2, (int)body["Alarm"]);
             Assert.Equal(1, (int)body["MainBatteryStatus"]);
-            Assert.Equal(18, (int)body["GSMSignal"]);
-            Assert.Equal(85, (int)body["Battery"]);
-            Frame.AssertAck((string)result["ReplyMsg"], "0007");
         }
 
         [Fact]
