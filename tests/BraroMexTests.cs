@@ -80,7 +80,7 @@ namespace Tests
         {
             var body = Location(Frame.Fixed()
                 + "D8050102030405"
-                + "EA2C" + "00" + "100F" + "0001" + "01" + "000002BC" + "000002EE" + "00000190"
+                + "EA2C" + "00" + "100F" + "0001" + "01" + "000002EE" + "000002BC" + "00000190"
                 + "13020064" + "140203E8" + "15020258" + "160202EE" + "21020007" + "22040000003C"
                 + "F7020258" + "F80202EE"
                 + "FB0A41424344313233340000");
@@ -98,6 +98,9 @@ namespace Tests
             Assert.Equal(60.0, (double)body["Humidity"]);
             Assert.Equal(25.0, (double)body["Temperature"]);
             Assert.Equal("ABCD1234", (string)body["ContainerName"]);
+
+            Assert.Equal("Alarm Name:External high illuminance alarm,Type:Illuminance,Up:800,Current:900,Down:200",
+                (string)Location(Frame.Fixed() + "EA12" + "00" + "110F" + "0010" + "03" + "00000384" + "00000320" + "000000C8")["ExtraAlarmInfo"]);
         }
 
         [Fact]

@@ -336,17 +336,17 @@ namespace BraroMex
                                         {
                                             alarmTypeName = "Humidity";
                                         }
-                                        finalAlarmInfo = string.Format("Alarm Name:{0},Type:{1},Up:{2},Current:{3},Down:{4}", alarmName, alarmTypeName, alarmValFloat, upThresholdValFloat, downThresholdValFloat);
+                                        finalAlarmInfo = string.Format("Alarm Name:{0},Type:{1},Up:{2},Current:{3},Down:{4}", alarmName, alarmTypeName, upThresholdValFloat, alarmValFloat, downThresholdValFloat);
                                     }
                                     else if (alarmType == 3)
                                     {
                                         alarmTypeName = "Illuminance";
-                                        finalAlarmInfo = string.Format("Alarm Name:{0},Type:{1},Up:{2},Current:{3},Down:{4}", alarmName, alarmTypeName, alarmVal, upThresholdVal, downThresholdVal);
+                                        finalAlarmInfo = string.Format("Alarm Name:{0},Type:{1},Up:{2},Current:{3},Down:{4}", alarmName, alarmTypeName, upThresholdVal, alarmVal, downThresholdVal);
                                     }
                                     else if (alarmType == 4)
                                     {
                                         alarmTypeName = "Air Pressure";
-                                        finalAlarmInfo = string.Format("Alarm Name:{0},Type:{1},Up:{2},Current:{3},Down:{4}", alarmName, alarmTypeName, alarmVal, upThresholdVal, downThresholdVal);
+                                        finalAlarmInfo = string.Format("Alarm Name:{0},Type:{1},Up:{2},Current:{3},Down:{4}", alarmName, alarmTypeName, upThresholdVal, alarmVal, downThresholdVal);
                                     }
                                     location.ExtraAlarmInfo = finalAlarmInfo;
                                     break;
