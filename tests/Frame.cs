@@ -147,12 +147,15 @@ namespace Tests
         }
 
         /// <summary>
-        /// A frame (flow id 9) and a command cut across two calls give null, then the result.
+        /// A frame (flow id 9) and a command cut across two calls give null, then the result; of
+        /// two frames in one call, the second is kept and given by the next call.
         /// </summary>
         public static void AssertSplit(Func<string, string> receiveData, string frame)
         {
             Assert.Null(receiveData(frame[..30]));
             Assert.Equal(9, (int)Json(receiveData(frame[30..]))["DataBody"]["Index"]);
+            Assert.Equal(9, (int)Json(receiveData(frame + frame))["DataBody"]["Index"]);
+            Assert.Equal(9, (int)Json(receiveData(""))["DataBody"]["Index"]);
 
             string command = Text(TimeRequest);
             Assert.Null(receiveData(command[..20]));

@@ -77,7 +77,7 @@ namespace Tests
                 + "D8050102030405"
                 + "FD0901CC000000ABCD1234");
 
-            Assert.Equal("x:1;y:-1;z:32768", (string)body["Posture"]);
+            Assert.Equal("x:1;y:-1;z:-32768", (string)body["Posture"]);
             Assert.Equal(80, (int)body["BackBatteryPercent"]);
             Assert.Equal(3.7, (double)body["BackBatteryVol"], 6);
             Assert.Equal(1, (int)body["BackBatteryStatus"]);

@@ -13,7 +13,7 @@ namespace Tests
         /// 114°07.4074' with the flag nibble, speed 10, direction 45, GSM 18, satellites 8, mileage
         /// 0x7E7D, battery, cell 0xABCD, LAC 0x1234, wake-up source 3, status 0 and the alarm bits.
         /// </summary>
-        private static string Body(string flags = "3", string battery = "55", string alarm = "0000")
+        private static string Body(string flags = "1", string battery = "55", string alarm = "0000")
         {
             return "020124030405" + "22325926" + "114074074" + flags + "0A2D1208" + "00007E7D" + battery
                 + "0000ABCD" + "1234" + "03" + "0000" + alarm;
@@ -36,7 +36,7 @@ namespace Tests
             Assert.Equal(42, (int)body["DataLength"]);
             Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 5), (DateTime)body["GpsTime"]);
             Assert.Equal(22.54321, (double)body["Latitude"], 6);
-            Assert.Equal(-114.123457, (double)body["Longitude"], 6);
+            Assert.Equal(114.123457, (double)body["Longitude"], 6);
             Assert.Equal(1, (int)body["LocationType"]);
             Assert.Equal(18, (int)body["Speed"]);
             Assert.Equal(90, (int)body["Direction"]);
@@ -93,6 +93,10 @@ namespace Tests
             Assert.Equal(-1, (int)lockEvent["FenceId"]);
             Assert.Equal(0, (int)lockEvent["UnLockStatus"]);
 
+            lockEvent = Location(Body() + "0B0706313233343536")["LockEvent"];
+            Assert.Equal("123456", (string)lockEvent["Password"]);
+            Assert.Equal(0, (int)lockEvent["UnLockStatus"]);
+
             lockEvent = Location(Body() + "0B06221234567807")["LockEvent"];
             Assert.Equal("0305419896", (string)lockEvent["CardNo"]);
             Assert.Equal(7, (int)lockEvent["FenceId"]);
@@ -105,9 +109,9 @@ namespace Tests
         [Fact]
         public void BcdCoordinatesTakeTheirSignsFromTheFlagBitsAndBatteryBytesGiveChargeStatus()
         {
-            var body = Location(Body(flags: "4", battery: "AA"));
+            var body = Location(Body(flags: "6", battery: "AA"));
             Assert.Equal(-22.54321, (double)body["Latitude"], 6);
-            Assert.Equal(114.123457, (double)body["Longitude"], 6);
+            Assert.Equal(-114.123457, (double)body["Longitude"], 6);
             Assert.Equal(0, (int)body["LocationType"]);
             Assert.Equal(1, (int)body["ChargeStatus"]);
             Assert.Equal(0, (int)body["Battery"]);

@@ -575,9 +575,9 @@ namespace BraroMex
                         int y = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 2));
                         int z = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 4));
 
-                        x = 32768 < x ? x - 65536 : x;
-                        y = 32768 < y ? y - 65536 : y;
-                        z = 32768 < z ? z - 65536 : z;
+                        x = 32768 <= x ? x - 65536 : x;
+                        y = 32768 <= y ? y - 65536 : y;
+                        z = 32768 <= z ? z - 65536 : z;
                         String gyroscope = String.Format("{0},{1},{2}", x, y, z);
                         location.Gyroscope = gyroscope;
                         break;

@@ -136,16 +136,16 @@ namespace RenbeNo
                 // digit and its low nibble is cut off by the 9-digit limit.
                 latLon.Longitude = GetLatLong60(bytes.Skip(4).Take(5).ToArray());
                 latLon.LocationType = bytes[8] & 0x01;//0：采用国家测绘局批准使用的 GCJ-02 坐标系（或类似于BD-09 也是加密的算法）测绘
-                // A clear bit 1 makes the latitude negative, and a set bit keeps it positive.
-                if ((bytes[8] & 0x02) == 0)
+                // A set bit 1 makes the latitude negative, and a clear bit keeps it positive.
+                if ((bytes[8] & 0x02) != 0)
                 {
                     //0：北纬，1：南纬
                     latLon.Latitude = -latLon.Latitude;
                 }
-                // A clear bit 2 makes the longitude negative.
-                if ((bytes[8] & 0x04) == 0)
+                // A set bit 2 makes the longitude negative.
+                if ((bytes[8] & 0x04) != 0)
                 {
-                    //东经
+                    //0：东经，1：西经
                     latLon.Longitude = -latLon.Longitude;
                 }
                 return latLon;

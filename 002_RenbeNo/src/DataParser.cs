@@ -50,7 +50,7 @@ namespace RenbeNo
             int index = 0;
             byte[] resultbytes = null;
             // Skips garbage up to the first 0x7E (binary) or 0x28 '(' (text) and parses only that
-            // frame. Any later frame in the same chunk is not parsed here.
+            // frame. Any later frame in the same chunk is kept for the next call.
             foreach (byte bt in destBytes)
             {
                 if (bt == 0x7E)
@@ -90,6 +90,13 @@ namespace RenbeNo
             {
                 endbytes = bytes;
                 return null;
+            }
+            // Bytes after this frame's closing 7E are kept for the next call, as the bytes after a
+            // command's ')' are.
+            int frameLength = Common.BytesIndexOf(bytes.Skip(1).ToArray(), 0x7E) + 2;
+            if (bytes.Length > frameLength)
+            {
+                endbytes = bytes.Skip(frameLength).ToArray();
             }
             // At least 12 bytes are needed for the header; offset 0 is the leading 7E.
             if (recvArr.Length < 12)

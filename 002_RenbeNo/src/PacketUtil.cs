@@ -320,7 +320,7 @@ namespace RenbeNo
                             //0x11 --常规模式下 GPRS A 开锁
                             //0x18 --TSP 解锁 0x19 --后台修改蓝牙密码帮助 0x20 --TSP 解锁
                             //0x28 --零时用车模式 手机 GPRS 开锁 0x29 --零时用车模式 手机 GPS 开锁
-                            byte[] passwordArr = extraInfoBuf.Skip(0).Take(6).ToArray();
+                            byte[] passwordArr = extraInfoBuf.Skip(1).Take(6).ToArray();
                             string password = Common.ByteToASCII(passwordArr);
                             unLockEvent.Password = password;
                             unLockEvent.UnLockStatus = 0;
@@ -377,11 +377,10 @@ namespace RenbeNo
                         int x = Common.SwapUInt16(BitConverter.ToUInt16(extraInfoBuf, 0));
                         int y = Common.SwapUInt16(BitConverter.ToUInt16(extraInfoBuf, 2));
                         int z = Common.SwapUInt16(BitConverter.ToUInt16(extraInfoBuf, 4));
-                        // Converts to signed 16-bit. The test is "> 32768", so 0x8000 stays at
-                        // +32768 instead of becoming -32768.
-                        x = x > 32768 ? x - 65536 : x;
-                        y = y > 32768 ? y - 65536 : y;
-                        z = z > 32768 ? z - 65536 : z;
+                        // Converts to signed 16-bit, so 0x8000 becomes -32768.
+                        x = x >= 32768 ? x - 65536 : x;
+                        y = y >= 32768 ? y - 65536 : y;
+                        z = z >= 32768 ? z - 65536 : z;
                         location.Gyroscope = string.Format("{0},{1},{2}", x, y, z);
                         break;
 

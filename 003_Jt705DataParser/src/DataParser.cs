@@ -67,6 +67,13 @@ namespace Jt705DataParser
                 endbytes = bytes;
                 return null;
             }
+            // Bytes after this frame's closing 7E are kept for the next call, as the bytes after a
+            // command's ')' are.
+            int frameLength = Common.BytesIndexOf(bytes.Skip(1).ToArray(), 0x7E) + 2;
+            if (bytes.Length > frameLength)
+            {
+                endbytes = bytes.Skip(frameLength).ToArray();
+            }
             Result result = new Result();
             int cmdid = Common.SwapUInt16(BitConverter.ToUInt16(packet, 1));
             int length = Common.SwapUInt16(BitConverter.ToUInt16(packet, 3));

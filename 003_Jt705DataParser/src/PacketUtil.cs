@@ -337,10 +337,9 @@ namespace Jt705DataParser
                         int y = Common.SwapUInt16(BitConverter.ToUInt16(msgTemp, 2));
                         int z = Common.SwapUInt16(BitConverter.ToUInt16(msgTemp, 4));
                         // Each 16-bit axis is treated as two's complement; 65535 becomes -1.
-                        // Exactly 32768 is not converted and stays positive.
-                        x = (x > 32768) ? (x - 65536) : x;
-                        y = (y > 32768) ? (y - 65536) : y;
-                        z = (z > 32768) ? (z - 65536) : z;
+                        x = (x >= 32768) ? (x - 65536) : x;
+                        y = (y >= 32768) ? (y - 65536) : y;
+                        z = (z >= 32768) ? (z - 65536) : z;
 
                         location.Posture = String.Format("x:{0};y:{1};z:{2}", x, y, z);
                     }
@@ -509,9 +508,9 @@ namespace Jt705DataParser
                         int xAcceleration = Common.SwapUInt16(BitConverter.ToUInt16(msgTemp, 0));
                         int yAcceleration = Common.SwapUInt16(BitConverter.ToUInt16(msgTemp, 2));
                         int zAcceleration = Common.SwapUInt16(BitConverter.ToUInt16(msgTemp, 4));
-                        xAcceleration = (xAcceleration > 32768) ? (xAcceleration - 65536) : xAcceleration;
-                        yAcceleration = (yAcceleration > 32768) ? (yAcceleration - 65536) : yAcceleration;
-                        zAcceleration = (zAcceleration > 32768) ? (zAcceleration - 65536) : zAcceleration;
+                        xAcceleration = (xAcceleration >= 32768) ? (xAcceleration - 65536) : xAcceleration;
+                        yAcceleration = (yAcceleration >= 32768) ? (yAcceleration - 65536) : yAcceleration;
+                        zAcceleration = (zAcceleration >= 32768) ? (zAcceleration - 65536) : zAcceleration;
 
                         location.Acceleration = "x:" + xAcceleration + ";y:" + yAcceleration + ";z:" + zAcceleration;
                     }

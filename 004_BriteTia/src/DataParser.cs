@@ -60,6 +60,13 @@ namespace BriteTia
                 endbytes = bytes;
                 return null;
             }
+            // Bytes after this frame's closing 7E are kept for the next call, as the bytes after a
+            // command's ')' are.
+            int frameLength = Common.BytesIndexOf(bytes.Skip(1).ToArray(), 0x7E) + 2;
+            if (bytes.Length > frameLength)
+            {
+                endbytes = bytes.Skip(frameLength).ToArray();
+            }
 
             if (terminalNumArr.Length < 13)
             {

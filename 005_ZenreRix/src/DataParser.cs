@@ -86,6 +86,13 @@ namespace ZenreRix
                 endbytes = bytes;
                 return null;
             }
+            // Bytes after this frame's closing 7E are kept for the next call, as the bytes after a
+            // command's ')' are.
+            int frameLength = Common.BytesIndexOf(bytes.Skip(1).ToArray(), 0x7E) + 2;
+            if (bytes.Length > frameLength)
+            {
+                endbytes = bytes.Skip(frameLength).ToArray();
+            }
             Result result = new Result();
             // Header fields are big-endian, so the little-endian BitConverter value is
             // byte-swapped.
