@@ -57,8 +57,14 @@ namespace Tests
             Assert.Equal(5, (int)body["LockEvent"]["FenceId"]);
             Assert.Equal(1, (int)body["LockEvent"]["UnLockStatus"]);
 
-            body = Location(Frame.Fixed("00000002") + "0B052212345678");
+            body = Location(Frame.Fixed("00000002") + "0B0706313233343536");
+            Assert.Equal("123456", (string)body["LockEvent"]["Password"]);
+            Assert.Equal(0, (int)body["LockEvent"]["UnLockStatus"]);
+
+            body = Location(Frame.Fixed("00000002") + "0B06221234567807");
             Assert.Equal("0305419896", (string)body["LockEvent"]["CardNo"]);
+            Assert.Equal(7, (int)body["LockEvent"]["FenceId"]);
+            Assert.Equal(1, (int)body["LockEvent"]["UnLockStatus"]);
 
             Assert.Equal(0x19, (int)Location(Frame.Fixed("00000002") + "0B0114")["Alarm"]);
             Assert.Equal(0x1A, (int)Location(Frame.Fixed() + "0B0115")["Alarm"]);
@@ -75,7 +81,8 @@ namespace Tests
                 + "0C060001FFFF8000"
                 + "D604500172" + "01"
                 + "D8050102030405"
-                + "FD0901CC000000ABCD1234");
+                + "FD0901CC000000ABCD1234"
+                + "FB14" + Frame.Text("ABCD1234567890123456"));
 
             Assert.Equal("x:1;y:-1;z:-32768", (string)body["Posture"]);
             Assert.Equal(80, (int)body["BackBatteryPercent"]);
@@ -88,6 +95,7 @@ namespace Tests
             Assert.Equal(0, (int)body["MNC"]);
             Assert.Equal(43981, (long)body["CELLID"]);
             Assert.Equal(4660, (int)body["LAC"]);
+            Assert.Equal("ABCD1234567890123456", (string)body["ContainerName"]);
         }
 
         [Fact]

@@ -57,6 +57,9 @@ namespace Tests
             Assert.Equal(-1, (int)lockEvent["FenceId"]);
             Assert.Equal(0, (int)lockEvent["UnLockStatus"]);
 
+            lockEvent = Location(Frame.Fixed() + "0B0706313233343536")["LockEvent"];
+            Assert.Equal("123456", (string)lockEvent["Password"]);
+
             lockEvent = Location(Frame.Fixed() + "0B052212345678")["LockEvent"];
             Assert.Equal("0305419896", (string)lockEvent["CardNo"]);
             Assert.Equal(1, (int)lockEvent["UnLockStatus"]);

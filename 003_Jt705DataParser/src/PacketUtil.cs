@@ -251,9 +251,8 @@ namespace Jt705DataParser
                     }
                     else if (eventType == 0x06 || eventType == 0x07 || eventType == 0x08 || eventType == 0x10 || eventType == 0x11 || eventType == 0x18 || eventType == 0x19 || eventType == 0x20 || eventType == 0x28 || eventType == 0x29)
                     {
-                        // For these types the password is read from offset 0, so the type byte is
-                        // included in the 6 bytes.
-                        byte[] pwdBuf = msgTemp.Skip(0).Take(6).ToArray();
+                        // For these types too the 6-byte password follows the type byte.
+                        byte[] pwdBuf = msgTemp.Skip(1).Take(6).ToArray();
                         string password = Common.ByteToASCII(pwdBuf);
                         lockevent.Password = password;
                         lockevent.UnLockStatus = 0;
@@ -294,11 +293,10 @@ namespace Jt705DataParser
                             }
                         }
 
-                        if (msgTemp.Length > 4)
+                        if (msgTemp.Length > 5)
                         {
-                            // The fence byte for this type is read at offset 4, the last byte of
-                            // the card number just read.
-                            int fenceid = msgTemp[4];
+                            // The fence byte for this type follows the card number, at offset 5.
+                            int fenceid = msgTemp[5];
                             if (fenceid == 0xFF)
                             {
                                 lockevent.UnLockStatus = 0;
@@ -518,11 +516,10 @@ namespace Jt705DataParser
                 else if (id == 0xFB)
                 { //集装箱ID
 
-                    // 20 bytes starting at offset 1 are read as the name, but the length check
-                    // only asks for 20 bytes, so a 20-byte value yields 19 characters.
+                    // The first 20 bytes are read as the name.
                     if (msgTemp.Length > 19)
                     {
-                        string containerName = Encoding.UTF8.GetString(msgTemp.Skip(1).Take(20).ToArray());
+                        string containerName = Encoding.UTF8.GetString(msgTemp.Skip(0).Take(20).ToArray());
                         containerName = containerName.Replace("\0", ""); ;
                         location.ContainerName = containerName;
                     }

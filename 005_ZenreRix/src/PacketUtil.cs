@@ -337,9 +337,8 @@ namespace ZenreRix
                             || type == 0x18 || type == 0x19 || type == 0x20 || type == 0x28 || type == 0x29
                             || type == 0x3E || type == 0x3F || type == 0x41)
                         {
-                            // For these types the six password bytes start at offset 0, so the
-                            // type byte is part of them.
-                            byte[] pwdBuf = value.Skip(0).Take(6).ToArray();
+                            // For these types too the six password bytes follow the type byte.
+                            byte[] pwdBuf = value.Skip(1).Take(6).ToArray();
                             String pwd = Common.ByteToASCII(pwdBuf);
                             lockEvent.Password = pwd;
                             lockEvent.UnLockStatus = 0;
