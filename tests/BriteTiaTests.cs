@@ -29,6 +29,9 @@ namespace Tests
         public void TextCommandsGetTheirTypeAndBase2TimeIsAnswered()
         {
             Frame.AssertCommands(DataParser.receiveData);
+
+            string reply = (string)Frame.Json(DataParser.receiveData(Frame.Text("(860927031062377,2.20,Q0,BASE2,0,TIME,2)")))["ReplyMsg"];
+            Assert.Matches(@"^\(860927031062377,2\.20,Q0,BASE2,0,\d{14}\)$", reply);
         }
 
         [Fact]

@@ -231,13 +231,13 @@ namespace RenbeNo
         {
            // The binary time field is BCD day-month-year-hour-minute-second, read as its hex text.
            // A non-digit nibble or an invalid date throws, and the caller does not catch it.
-           return DateTime.ParseExact(ByteToHexStr(bytes), "ddMMyyHHmmss", CultureInfo.CurrentCulture);
+           return DateTime.ParseExact(ByteToHexStr(bytes), "ddMMyyHHmmss", CultureInfo.InvariantCulture);
         }
 
         public static DateTime GetDataTime(string strdate)
         {
             // The text form uses a different field order, year first, than the binary one.
-            return DateTime.ParseExact(strdate, "yyMMddHHmmss", CultureInfo.CurrentCulture);
+            return DateTime.ParseExact(strdate, "yyMMddHHmmss", CultureInfo.InvariantCulture);
         }
         #endregion
 
@@ -250,9 +250,8 @@ namespace RenbeNo
         /// <returns></returns>
         public static int getBitValue(long number, int index)
         {
-            // 1 << index is an int shift, so index must stay below 31. Index 31 gives a negative
-            // mask, and the "> 0" test then fails.
-            return ((number & (1 << index)) > 0) ? 1 : 0;
+            // 1L << index is a long shift, so every bit of the long can be tested.
+            return ((number & (1L << index)) > 0) ? 1 : 0;
         }
         #endregion
 

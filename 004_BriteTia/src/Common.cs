@@ -99,13 +99,13 @@ namespace BriteTia
 		 * **************************************************/
         public static DateTime GetDataTime(byte[] bytes)
         {
-            return DateTime.ParseExact(ByteToHexStr(bytes), "yyMMddHHmmss", CultureInfo.CurrentCulture);
+            return DateTime.ParseExact(ByteToHexStr(bytes), "yyMMddHHmmss", CultureInfo.InvariantCulture);
         }
 
 
         public static DateTime GetDataTime(string strdate)
         {
-            return DateTime.ParseExact(strdate, "yyMMddHHmmss", CultureInfo.CurrentCulture);
+            return DateTime.ParseExact(strdate, "yyMMddHHmmss", CultureInfo.InvariantCulture);
         }
 
         /********
@@ -113,7 +113,7 @@ namespace BriteTia
 		 * *******/
         public static int getBitValue(long number, int index)
         {
-            return ((number & (1 << index)) > 0) ? 1 : 0;
+            return ((number & (1L << index)) > 0) ? 1 : 0;
         }
 
         public static string ByteToHexStr(byte[] byteDatas)

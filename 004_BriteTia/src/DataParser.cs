@@ -144,7 +144,7 @@ namespace BriteTia
             result.MsgType=msgType;
             result.DataBody =dataBody;
              string reply= string.Empty;
-          if(msgType.Equals("BASE2"))
+          if(msgType.Equals("BASE2") || itemList[3].Equals("BASE2"))
           {
            if(itemList[5].ToUpper().Equals("TIME"))
            {

@@ -143,13 +143,13 @@ namespace ZenreRix
         {
             // The six bytes are BCD, so their hex text reads directly as yyMMddHHmmss, e.g. 24 01
             // 02 03 04 05 gives "240102030405".
-            DateTime gpsTime = DateTime.ParseExact(ByteToHexStr(bytes), "yyMMddHHmmss", CultureInfo.CurrentCulture);
+            DateTime gpsTime = DateTime.ParseExact(ByteToHexStr(bytes), "yyMMddHHmmss", CultureInfo.InvariantCulture);
             return gpsTime;
         }
 
         public static DateTime GetDataTime(string strdate)
         {
-            DateTime gpsTime = DateTime.ParseExact(strdate, "yyMMddHHmmss", CultureInfo.CurrentCulture);
+            DateTime gpsTime = DateTime.ParseExact(strdate, "yyMMddHHmmss", CultureInfo.InvariantCulture);
             return gpsTime;
         }
 
