@@ -60,8 +60,9 @@ namespace Tests
             lockEvent = Location(Frame.Fixed() + "0B0706313233343536")["LockEvent"];
             Assert.Equal("123456", (string)lockEvent["Password"]);
 
-            lockEvent = Location(Frame.Fixed() + "0B052212345678")["LockEvent"];
+            lockEvent = Location(Frame.Fixed() + "0B06221234567807")["LockEvent"];
             Assert.Equal("0305419896", (string)lockEvent["CardNo"]);
+            Assert.Equal(7, (int)lockEvent["FenceId"]);
             Assert.Equal(1, (int)lockEvent["UnLockStatus"]);
 
             lockEvent = Location(Frame.Fixed() + "0B052B00000000")["LockEvent"];

@@ -206,10 +206,10 @@ namespace RenbeNo
             {
                 // Builds the decimal values separated by spaces and then splits them again, so
                 // each byte maps to the char with the same code (Latin-1 style). An empty input
-                // produces one empty token, and Convert.ToInt32 throws on it.
+                // produces no token and an empty string.
                 str = str + bt[i] + " ";
             }
-            string[] tp = str.Trim().Split(' ');
+            string[] tp = str.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             char[] trs = new char[tp.Length];
             for (int i = 0; i < trs.Length; i++)
             {

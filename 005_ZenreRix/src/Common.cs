@@ -119,11 +119,11 @@ namespace ZenreRix
             string temp = "";
             for (int i = 0; i < bt.Length; i++)
             {
-                // Builds a space-separated list of decimal byte values; an empty array yields one
-                // empty entry, which makes Convert.ToInt32 throw.
+                // Builds a space-separated list of decimal byte values; an empty array yields no
+                // entry and an empty string.
                 temp = temp + bt[i] + " ";
             }
-            string[] array = temp.Trim().Split(' ');
+            string[] array = temp.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             char[] buffer = new char[array.Length];
             for (int i = 0; i < buffer.Length; i++)
             {
@@ -161,9 +161,8 @@ namespace ZenreRix
         /// <returns></returns>
         public static int getBitValue(long number, int index)
         {
-            // The 1 is an int, so only bits 0 to 31 can be tested; the shift count wraps modulo
-            // 32, and index 31 gives a negative mask, so the test fails because it uses > 0.
-            return ((number & (1 << index)) > 0) ? 1 : 0;
+            // The 1 is a long, so every bit of the long can be tested.
+            return ((number & (1L << index)) > 0) ? 1 : 0;
         }
 
         /// <summary>

@@ -353,11 +353,10 @@ namespace ZenreRix
                             {
                                 lockEvent.CardNo = key2code.ToString().PadLeft(10, '0');
                             }
-                            if (value.Length > 4)
+                            if (value.Length > 5)
                             {
-                                // Offset 4 is also the last byte of the card number, and the same
-                                // value is read again as the unlock result.
-                                int result = value[4];
+                                // The unlock result follows the card number, at offset 5.
+                                int result = value[5];
                                 if (result == 255)
                                 {
                                     lockEvent.UnLockStatus = 0; // 开锁未成功
