@@ -180,8 +180,7 @@ namespace BraroMex
                         {
                             break;
                         }
-                        int gsmSignal = extraData[0];
-                        location.GSMSignal = gsmSignal;
+                        location.GSMSignal = extraData[0];
                         break;
                     //gps信号强度
                     case 0x31:
@@ -189,8 +188,7 @@ namespace BraroMex
                         {
                             break;
                         }
-                        int gpsSignal = extraData[0];
-                        location.GpsSignal = gpsSignal;
+                        location.GpsSignal = extraData[0];
                         break;
                     //电池信号强度
                     case 0xD4:
@@ -198,8 +196,7 @@ namespace BraroMex
                         {
                             break;
                         }
-                        int battery = extraData[0];
-                        location.Battery = battery;
+                        location.Battery = extraData[0];
                         break;
                     //外部电压
                     case 0xD5:
@@ -356,8 +353,7 @@ namespace BraroMex
                                     {
                                         break;
                                     }
-                                    int illuminance = Common.SwapUInt16(BitConverter.ToUInt16(extraGeneral, 0));
-                                    location.ExtraIlluminance = illuminance;
+                                    location.ExtraIlluminance = Common.SwapUInt16(BitConverter.ToUInt16(extraGeneral, 0));
                                     break;
                                 case 0x14:
                                     //气压值
@@ -365,8 +361,7 @@ namespace BraroMex
                                     {
                                         break;
                                     }
-                                    int airPressure = Common.SwapUInt16(BitConverter.ToUInt16(extraGeneral, 0));
-                                    location.ExtraAirPressure = airPressure;
+                                    location.ExtraAirPressure = Common.SwapUInt16(BitConverter.ToUInt16(extraGeneral, 0));
                                     break;
                                 case 0x15:
                                     //湿度值
@@ -397,8 +392,7 @@ namespace BraroMex
                                     {
                                         break;
                                     }
-                                    int alarmFlowId = Common.SwapUInt16(BitConverter.ToUInt16(extraGeneral, 0));
-                                    location.ExtraAlarmFlowId = alarmFlowId;
+                                    location.ExtraAlarmFlowId = Common.SwapUInt16(BitConverter.ToUInt16(extraGeneral, 0));
                                     break;
                                 case 0x22:
                                     //报警保持时间
@@ -406,8 +400,7 @@ namespace BraroMex
                                     {
                                         break;
                                     }
-                                    long keepTime = Common.SwapUInt32(BitConverter.ToUInt32(extraGeneral, 0));
-                                    location.ExtraAlarmKeepTime = keepTime;
+                                    location.ExtraAlarmKeepTime = Common.SwapUInt32(BitConverter.ToUInt32(extraGeneral, 0));
                                     break;
                                 case 0x18:
                                     break;
@@ -419,8 +412,7 @@ namespace BraroMex
                         break;
                     //IMEI
                     case 0xF2:
-                        String imei = Encoding.UTF8.GetString(extraData);
-                        location.IMEI = imei;
+                        location.IMEI = Encoding.UTF8.GetString(extraData);
 
                         break;
 
@@ -506,8 +498,7 @@ namespace BraroMex
                         {
                             break;
                         }
-                        int networkType = (int)extraData[0];
-                        location.NetworkType = networkType;
+                        location.NetworkType = (int)extraData[0];
                         break;
 
                     //Illuminance
@@ -516,8 +507,7 @@ namespace BraroMex
                         {
                             break;
                         }
-                        int illuminanceTemp = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 0));
-                        location.Illuminance = illuminanceTemp;
+                        location.Illuminance = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 0));
                         break;
 
                     // Air Pressure
@@ -526,8 +516,7 @@ namespace BraroMex
                         {
                             break;
                         }
-                        int airPressureTemp = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 0));
-                        location.AirPressure = airPressureTemp;
+                        location.AirPressure = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 0));
                         break;
                     // Humidity
                     case 0xF7:
@@ -562,8 +551,7 @@ namespace BraroMex
                         {
                             break;
                         }
-                        int protocolVersion = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 0));
-                        location.ProtocolVersion = protocolVersion;
+                        location.ProtocolVersion = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 0));
                         break;
                     case 0xFA:
                         //gyroscope
@@ -578,8 +566,7 @@ namespace BraroMex
                         x = 32768 <= x ? x - 65536 : x;
                         y = 32768 <= y ? y - 65536 : y;
                         z = 32768 <= z ? z - 65536 : z;
-                        String gyroscope = String.Format("{0},{1},{2}", x, y, z);
-                        location.Gyroscope = gyroscope;
+                        location.Gyroscope = String.Format("{0},{1},{2}", x, y, z);
                         break;
                     case 0xFB:
                         //箱体名称
@@ -589,8 +576,7 @@ namespace BraroMex
                         break;
                     case 0xFC:
                         //电子围栏ID
-                        int fenceId = (int)extraData[0];
-                        location.FenceId = fenceId;
+                        location.FenceId = (int)extraData[0];
                         break;
                     case 0xFD:
                         //基站信息
@@ -600,16 +586,12 @@ namespace BraroMex
                         {
                             break;
                         }
-                        int mcc = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 0));
-                        location.MCC = mcc;
+                        location.MCC = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 0));
                         if (extraData.Length == 9)
                         {
-                            int mnc = (int)extraData[2];
-                            location.MNC = mnc;
-                            long cellid = Common.SwapUInt32(BitConverter.ToUInt32(extraData, 3));
-                            location.CELLID = cellid;
-                            int lac = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 7));
-                            location.LAC = lac;
+                            location.MNC = (int)extraData[2];
+                            location.CELLID = Common.SwapUInt32(BitConverter.ToUInt32(extraData, 3));
+                            location.LAC = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 7));
                         }
                         else
                         {
@@ -617,10 +599,8 @@ namespace BraroMex
                             {
                                 break;
                             }
-                            int mnc = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 2));
-                            location.MNC = mnc;
-                            long cellid = Common.SwapUInt32(BitConverter.ToUInt32(extraData, 4));
-                            location.CELLID = cellid;
+                            location.MNC = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 2));
+                            location.CELLID = Common.SwapUInt32(BitConverter.ToUInt32(extraData, 4));
                             if (extraData.Length == 12)
                             {
                                 long lac = Common.SwapUInt32(BitConverter.ToUInt32(extraData, 8));
@@ -628,8 +608,7 @@ namespace BraroMex
                             }
                             else
                             {
-                                int lac = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 8));
-                                location.LAC = lac;
+                                location.LAC = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 8));
                             }
                         }
                         break;
@@ -639,8 +618,7 @@ namespace BraroMex
                         {
                             break;
                         }
-                        long mileage = Common.SwapUInt32(BitConverter.ToUInt32(extraData, 0));
-                        location.Mileage = mileage;
+                        location.Mileage = Common.SwapUInt32(BitConverter.ToUInt32(extraData, 0));
                         break;
                     default:
                         //未知的拓张码
@@ -721,9 +699,7 @@ namespace BraroMex
                 //($UNIT,$BUSINESSTYPE,$VERSION,$IMEI,DATATYPE,$TIME#) 
                 //TIME 为终端数据产生时间  终端时间为GMT时间
 
-                string replyMsg = string.Format("({0},{1},{2},{3},{4},{5})", itemList[0], itemList[1], itemList[2], itemList[3], itemList[4], DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
-
-                return replyMsg;
+                return string.Format("({0},{1},{2},{3},{4},{5})", itemList[0], itemList[1], itemList[2], itemList[3], itemList[4], DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
             }
             catch (Exception)
             {

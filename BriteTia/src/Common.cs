@@ -28,9 +28,7 @@ namespace BriteTia
             result.AddRange(bytes1);
             result.AddRange(bytes2);
 
-            byte[] combined = result.ToArray();
-
-            return combined;
+            return result.ToArray();
         }
 
 
@@ -88,8 +86,7 @@ namespace BriteTia
                 int tmp1 = Convert.ToInt32(value[i]);
                 outchar[i] = Convert.ToChar(tmp1);
             }
-            string s = new string(outchar);
-            return s;
+            return new string(outchar);
         }
 
         /*******************************************************

@@ -19,13 +19,11 @@ namespace BriteTia
             byte[] data = null;
             if (endbytes != null && endbytes.Length > 0)
             {
-                data = new byte[endbytes.Length + bytes.Length];
                 data = Common.CombineBytes(endbytes, bytes);
                 endbytes = null;
             }
             else
             {
-                data = new byte[bytes.Length];
                 data = bytes;
             }
             int index = 0;
@@ -34,13 +32,11 @@ namespace BriteTia
             {
                 if (b == 0x7E)
                 {
-                    searchBytes = new byte[data.Length - index];
                     searchBytes = data.Skip(index).Take(data.Length - index).ToArray();
                     return parserLocation(searchBytes);
                 }
                 else if (b == 0x28)
                 {
-                    searchBytes = new byte[data.Length - index];
                     searchBytes = data.Skip(index).Take(data.Length - index).ToArray();
                     return parserCommand(searchBytes);
                 }
@@ -73,7 +69,6 @@ namespace BriteTia
                 return null;
             }
 
-            string packet = Common.ByteToHexStr(terminalNumArr);
             var result = new Result();
             int msgId = Common.SwapUInt16(BitConverter.ToUInt16(terminalNumArr, 1));
             int attributes = Common.SwapUInt16(BitConverter.ToUInt16(terminalNumArr, 3));
@@ -94,8 +89,7 @@ namespace BriteTia
                 dto.DataLength=msgBodyLength;
                 result.MsgType ="Location";
                 result.DataBody =dto;
-                string reply = PacketUtil.replyBinaryMessage(deviceID, msgFlowId);
-                result.ReplyMsg=reply;
+                result.ReplyMsg=PacketUtil.replyBinaryMessage(deviceID, msgFlowId);
             }
             else {
                 result.MsgType ="heartbeat";
@@ -123,7 +117,6 @@ namespace BriteTia
                 itembytes = bytes.Skip(0).Take(headindex).ToArray();
             }
             else {
-                endbytes=new byte[bytes.Length];
                 endbytes=bytes;
             }
 

@@ -123,18 +123,15 @@ namespace BriteTia
                    
                       case 0x30:
                         if (extraInfo.Length < 1) break;
-                        int gsmSignal = extraInfo[0];
-                        location.GSMSignal=gsmSignal;
+                        location.GSMSignal=extraInfo[0];
                         break;
                     case 0x31:
                         if (extraInfo.Length < 1) break;
-                        int gpsSignal = extraInfo[0];
-                        location.GpsSignal=gpsSignal;
+                        location.GpsSignal=extraInfo[0];
                         break;
                     case 0xD4:
                         if (extraInfo.Length < 1) break;
-                        int battery = extraInfo[0];//定位器电池电量
-                        location.Battery=battery;
+                        location.Battery=extraInfo[0]; //定位器电池电量
                         break;
                     case 0xD5:
                         if (extraInfo.Length < 2) break;
@@ -158,8 +155,7 @@ namespace BriteTia
                         break;
                     case 0xDB:
                         if (extraInfo.Length < 2) break;
-                        int sendCount = Common.SwapUInt16(BitConverter.ToUInt16(extraInfo, 0));
-                        location.SendDataCount=sendCount;
+                        location.SendDataCount=Common.SwapUInt16(BitConverter.ToUInt16(extraInfo, 0));
                         break;                    
                     case 0xF8:
                         if (extraInfo.Length < 2) break;
@@ -172,24 +168,18 @@ namespace BriteTia
                         break;
                     case 0xF9:
                         if (extraInfo.Length < 2) break;
-                        int version = Common.SwapUInt16(BitConverter.ToUInt16(extraInfo, 0));
-                        location.Version=version;
+                        location.Version=Common.SwapUInt16(BitConverter.ToUInt16(extraInfo, 0));
                         break;
                     case 0xFD:
                         if (extraInfo.Length < 9) break;
-                        int mcc = Common.SwapUInt16(BitConverter.ToUInt16(extraInfo, 0));
-                        location.MCC=mcc;
-                        int mnc = extraInfo[2];
-                        location.MNC =mnc;
-                        long cellId = Common.SwapUInt32(BitConverter.ToUInt32(extraInfo, 3));
-                        location.CELLID=cellId;
-                        int lac = Common.SwapUInt16(BitConverter.ToUInt16(extraInfo, 7));
-                        location.LAC=lac;
+                        location.MCC=Common.SwapUInt16(BitConverter.ToUInt16(extraInfo, 0));
+                        location.MNC = extraInfo[2];
+                        location.CELLID=Common.SwapUInt32(BitConverter.ToUInt32(extraInfo, 3));
+                        location.LAC=Common.SwapUInt16(BitConverter.ToUInt16(extraInfo, 7));
                         break;
                     case 0xFE:
                         if (extraInfo.Length < 4) break;
-                        long mileage = Common.SwapUInt32(BitConverter.ToUInt32(extraInfo, 0));
-                        location.Mileage =mileage;
+                        location.Mileage = Common.SwapUInt32(BitConverter.ToUInt32(extraInfo, 0));
                         break;
                    
                     default:
@@ -231,8 +221,7 @@ namespace BriteTia
             byteList.Add(0x7e); //标识
             byteList.AddRange(escapebyte);
             byteList.Add(0x7e); //标识
-            var reply = Common.ByteToHexStr(byteList.ToArray());
-            return reply;
+            return Common.ByteToHexStr(byteList.ToArray());
         }
 
         //  "(860927031062377,2.20,Q0,BASE2,0,TIME,2)";
@@ -240,8 +229,7 @@ namespace BriteTia
         {
             try
             {
-                string reply = string.Format("({0},{1},{2},{3},{4},{5})", itemList[0], itemList[1], itemList[2], itemList[3], itemList[4], DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
-                return reply;
+                return string.Format("({0},{1},{2},{3},{4},{5})", itemList[0], itemList[1], itemList[2], itemList[3], itemList[4], DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
             }
             catch (Exception)
             {

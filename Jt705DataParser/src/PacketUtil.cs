@@ -225,8 +225,7 @@ namespace Jt705DataParser
                         // For these event types a 6-byte ASCII password follows the type byte, and
                         // an optional byte 7 carries the fence id.
                         byte[] pwdBuf = msgTemp.Skip(1).Take(6).ToArray();
-                        string password = Common.ByteToASCII(pwdBuf);
-                        lockevent.Password = password;
+                        lockevent.Password = Common.ByteToASCII(pwdBuf);
 
                         if (msgTemp.Length > 7)
                         {
@@ -253,8 +252,7 @@ namespace Jt705DataParser
                     {
                         // For these types too the 6-byte password follows the type byte.
                         byte[] pwdBuf = msgTemp.Skip(1).Take(6).ToArray();
-                        string password = Common.ByteToASCII(pwdBuf);
-                        lockevent.Password = password;
+                        lockevent.Password = Common.ByteToASCII(pwdBuf);
                         lockevent.UnLockStatus = 0;
                     }
                     else if (eventType == 0x14 || eventType == 0x15 || eventType == 0x16 || eventType == 0x17)
@@ -345,24 +343,18 @@ namespace Jt705DataParser
                 else if (id == 0x30)
                 { //移动通信网信号强度
 
-                    int gsm = msgTemp[0];
-
-                    location.GSMSignal = gsm;
+                    location.GSMSignal = msgTemp[0];
                 }
                 else if (id == 0x31)
                 { //GNSS 定位卫星数
 
-                    int gps = msgTemp[0];
-
-                    location.GpsSignal = gps;
+                    location.GpsSignal = msgTemp[0];
 
                 }
                 else if (id == 0xD4)
                 { //电池电量
 
-                    int battery = msgTemp[0];
-
-                    location.Battery = battery;
+                    location.Battery = msgTemp[0];
 
                 }
                 else if (id == 0xD5)
@@ -436,8 +428,7 @@ namespace Jt705DataParser
 
                     if (msgTemp.Length > 3)
                     {
-                        long cameraEventFlowId = Common.SwapUInt32(BitConverter.ToUInt32(msgTemp, 0));
-                        location.CameraEventFlowID = cameraEventFlowId;
+                        location.CameraEventFlowID = Common.SwapUInt32(BitConverter.ToUInt32(msgTemp, 0));
                     }
                 }
                 else if (id == 0xE8)
@@ -485,17 +476,14 @@ namespace Jt705DataParser
                 else if (id == 0xF4)
                 { //通信模块无线网络类型
 
-                    int networktype = msgTemp[0];
-
-                    location.NetworkType = networktype;
+                    location.NetworkType = msgTemp[0];
                 }
                 else if (id == 0xF9)
                 { //协议版本累加值
 
                     if (msgTemp.Length > 1)
                     {
-                        int ProtocolVersion = Common.SwapUInt16(BitConverter.ToUInt16(msgTemp, 0));
-                        location.ProtocolVersion = ProtocolVersion;
+                        location.ProtocolVersion = Common.SwapUInt16(BitConverter.ToUInt16(msgTemp, 0));
                     }
                 }
                 else if (id == 0xFA)
@@ -528,9 +516,7 @@ namespace Jt705DataParser
                 else if (id == 0xFC)
                 { //FENCE-ID
 
-                    int fenceId = msgTemp[0];
-
-                    location.FenceId = fenceId;
+                    location.FenceId = msgTemp[0];
                 }
                 else if (id == 0xFD)
                 { //CID Location
@@ -555,8 +541,7 @@ namespace Jt705DataParser
 
                     if (msgTemp.Length > 3)
                     {
-                        long mileage = Common.SwapUInt32(BitConverter.ToUInt32(msgTemp, 0));
-                        location.Mileage = mileage;
+                        location.Mileage = Common.SwapUInt32(BitConverter.ToUInt32(msgTemp, 0));
                     }
                 }
             }
@@ -629,11 +614,9 @@ namespace Jt705DataParser
           
             try
             {
-                string returnMsg = String.Format("({0},{1},{2},{3},{4},{5})",
+                return String.Format("({0},{1},{2},{3},{4},{5})",
                     itemList[0], itemList[1], itemList[2], itemList[3], itemList[4],
                     DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
-
-                return returnMsg;
             }
             catch (Exception)
             {

@@ -45,8 +45,7 @@ namespace RenbeNo
             List<byte> bytelist = new List<byte>(bytes1.Length + bytes2.Length);
             bytelist.AddRange(bytes1);
             bytelist.AddRange(bytes2);
-            Byte[] resultbyte = bytelist.ToArray();
-            return resultbyte;
+            return bytelist.ToArray();
         }
         #endregion
 
@@ -111,7 +110,7 @@ namespace RenbeNo
                 degree += minute / 60;
                 return Math.Round(degree, 6);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Any parse failure, such as a hex letter in the digits, gives 0 instead of
                 // throwing.
@@ -150,7 +149,7 @@ namespace RenbeNo
                 }
                 return latLon;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -216,8 +215,7 @@ namespace RenbeNo
                 int x16 = Convert.ToInt32(tp[i]);
                 trs[i] = Convert.ToChar(x16);
             }
-            string temp = new string(trs);
-            return temp;
+            return new string(trs);
         }
         #endregion
 

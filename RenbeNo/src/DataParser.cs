@@ -37,13 +37,11 @@ namespace RenbeNo
             // parsed whole.
             if (endbytes != null && endbytes.Length > 0)
             {
-                destBytes = new byte[endbytes.Length + bytes.Length];
                 destBytes = Common.CombineBytes(endbytes, bytes);
                 endbytes = null;
             }
             else
             {
-                destBytes = new byte[bytes.Length];
                 destBytes = bytes;
             }
 
@@ -56,14 +54,12 @@ namespace RenbeNo
                 if (bt == 0x7E)
                 {
                     //截取掉前面包头的数据
-                    resultbytes = new byte[destBytes.Length - index];
                     resultbytes = destBytes.Skip(index).Take(destBytes.Length - index).ToArray();
                     return parserLocation(resultbytes);
                 }
                 else if (bt == 0x28)
                 {
                     //截取掉前面包头的数据
-                    resultbytes = new byte[destBytes.Length - index];
                     resultbytes = destBytes.Skip(index).Take((destBytes.Length - index)).ToArray();
                     return parserCommand(resultbytes);
                 }
@@ -136,8 +132,7 @@ namespace RenbeNo
 
                 // Only location and alarm messages get an acknowledgement. Other ids are reported
                 // as heartbeat with no reply.
-                string stationAckResponseString = PacketUtil.replyBinaryMessage(terminalNumArr, msgFlowId, msgId); //回复
-                result.ReplyMsg = stationAckResponseString;
+                result.ReplyMsg = PacketUtil.replyBinaryMessage(terminalNumArr, msgFlowId, msgId); //回复
             }
             else
             {
@@ -174,7 +169,6 @@ namespace RenbeNo
             else
             {
                 // No ')' yet, so the whole partial command waits in the buffer.
-                endbytes = new byte[bytes.Length];
                 endbytes = bytes;
             }
 

@@ -158,8 +158,7 @@ namespace RenbeNo
             locationData.Speed = (int)speed;
             locationData.Direction = direction;
 
-            var alarmType = parseAlarm(extendDeviceStatus);
-            locationData.Alarm = alarmType;
+            locationData.Alarm = parseAlarm(extendDeviceStatus);
             locationData.BatteryStatus = batteryStatus;
             locationData.BackCover = backCover;
             locationData.LockMotor = lockMotor;
@@ -244,21 +243,17 @@ namespace RenbeNo
                     case 0x02: //海拔高度
                         if (extraInfoBuf.Length < 2)
                             break;
-                        // This variable holds the altitude despite its name.
-                        int speed = Common.SwapUInt16(BitConverter.ToUInt16(extraInfoBuf, 0));
-                        location.Altitude = speed;
+                        location.Altitude = Common.SwapUInt16(BitConverter.ToUInt16(extraInfoBuf, 0));
                         break;
                     case 0x10: //唤醒来源
                         if (extraInfoBuf.Length < 1)
                             break;
-                        int awaken = extraInfoBuf[0];
-                        location.Awaken = awaken;
+                        location.Awaken = extraInfoBuf[0];
                         break;
                     case 0x0A: //国家代码 网络号码
                         if (extraInfoBuf.Length < 2)
                             break;
-                        int MCC = Common.SwapUInt16(BitConverter.ToUInt16(extraInfoBuf, 0));
-                        location.MCC = MCC;
+                        location.MCC = Common.SwapUInt16(BitConverter.ToUInt16(extraInfoBuf, 0));
                         // MNC is one byte or two depending on the item length. Any other length
                         // leaves it at 0.
                         if (extraInfoBuf.Length == 3)
@@ -285,8 +280,7 @@ namespace RenbeNo
                         {
                             //0x01--ble开锁 0x02--gprs A 开锁 1x03--gps开锁 0x1e--手机ble开锁 0x1f--手机gprs开锁
                             byte[] passwordArr = extraInfoBuf.Skip(1).Take(6).ToArray();
-                            string password = Common.ByteToASCII(passwordArr);
-                            unLockEvent.Password = password;
+                            unLockEvent.Password = Common.ByteToASCII(passwordArr);
                             // Without the fence byte the status stays failed.
                             if (extraInfoBuf.Length > 7)
                             {
@@ -321,8 +315,7 @@ namespace RenbeNo
                             //0x18 --TSP 解锁 0x19 --后台修改蓝牙密码帮助 0x20 --TSP 解锁
                             //0x28 --零时用车模式 手机 GPRS 开锁 0x29 --零时用车模式 手机 GPS 开锁
                             byte[] passwordArr = extraInfoBuf.Skip(1).Take(6).ToArray();
-                            string password = Common.ByteToASCII(passwordArr);
-                            unLockEvent.Password = password;
+                            unLockEvent.Password = Common.ByteToASCII(passwordArr);
                             unLockEvent.UnLockStatus = 0;
                         }
                         else if (unLockType == 0x22) //RFID刷卡主动开锁
@@ -403,22 +396,19 @@ namespace RenbeNo
                     case 0xE7:  //事件ID
                         if (extraInfoBuf.Length < 4)
                             break;
-                        long eventId = Common.SwapUInt32(BitConverter.ToUInt32(extraInfoBuf, 0));
-                        location.CameraEventFlowID = eventId;
+                        location.CameraEventFlowID = Common.SwapUInt32(BitConverter.ToUInt32(extraInfoBuf, 0));
                         break;
 
                     case 0xF2:  //IMEI
                         // The IMEI is taken as raw UTF-8 text with no length check. An empty item
                         // gives an empty string.
-                        string imei = System.Text.Encoding.UTF8.GetString(extraInfoBuf);
-                        location.IMEI = imei;
+                        location.IMEI = System.Text.Encoding.UTF8.GetString(extraInfoBuf);
                         break;
 
                     case 0xF4:  //2G/4G
                         if (extraInfoBuf.Length < 1)
                             break;
-                        int network = extraInfoBuf[0]; //1-2G 2-4GLTE
-                        location.NetworkType = network;
+                        location.NetworkType = extraInfoBuf[0]; //1-2G 2-4GLTE
                         break;
 
                     case 0xFD:
@@ -428,8 +418,7 @@ namespace RenbeNo
                         if (extraInfoBuf.Length < 1)
                             break;
                         // 0 means no fence, and 1-99 is the fence number.
-                        int fenceId1 = extraInfoBuf[0]; //电子围栏ID  0 无电子围栏 		1-99电子围栏编号
-                        location.FenceId = fenceId1;
+                        location.FenceId = extraInfoBuf[0]; //电子围栏ID  0 无电子围栏 		1-99电子围栏编号
                         break;
 
                     case 0xFE:
@@ -517,10 +506,9 @@ namespace RenbeNo
             try
             {
                 //基站校时应答消息数据( (IMEI,BASE2,001,TIME,,UTCtime)
-                string stationTime = string.Format("({0},{1},{2},{3},{4},{5})", itemList[0], itemList[1], itemList[2], itemList[3], itemList[4], DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
-                return stationTime;
+                return string.Format("({0},{1},{2},{3},{4},{5})", itemList[0], itemList[1], itemList[2], itemList[3], itemList[4], DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return "";
             }

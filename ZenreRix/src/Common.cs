@@ -44,8 +44,7 @@ namespace ZenreRix
             List<byte> bytes = new List<byte>(len);
             bytes.AddRange(bytes1);
             bytes.AddRange(bytes2);
-            var bt = bytes.ToArray();
-            return bt;
+            return bytes.ToArray();
 
         }
 
@@ -130,8 +129,7 @@ namespace ZenreRix
                 int intTemp = Convert.ToInt32(array[i]);
                 buffer[i] = Convert.ToChar(intTemp);
             }
-            string result = new string(buffer);
-            return result;
+            return new string(buffer);
         }
 
         /// <summary>

@@ -40,14 +40,12 @@ namespace ZenreRix
             // scanning.
             if (endbytes != null && endbytes.Length != 0)
             {
-                pushBytes = new byte[endbytes.Length + bytes.Length];
                 pushBytes = Common.CombineBytes(endbytes, bytes);
                 endbytes = null;
             }
             else
             {
 
-                pushBytes = new byte[bytes.Length];
                 pushBytes = bytes;
             }
             int start = 0;
@@ -58,14 +56,12 @@ namespace ZenreRix
             {
                 if (b == 0x7E)
                 {
-                    exBytes = new byte[pushBytes.Length - start];
                     exBytes = pushBytes.Skip(start).Take(pushBytes.Length - start).ToArray();
                     return parserLocation(exBytes);
                 }
 
                 if (b == '(')
                 {
-                    exBytes = new byte[pushBytes.Length - start];
                     exBytes = pushBytes.Skip(start).Take(pushBytes.Length - start).ToArray();
                     return parserCommand(exBytes);
                 }
@@ -113,8 +109,7 @@ namespace ZenreRix
                 locationData.DataLength = dataLength;
                 result.MsgType = "Location";
                 result.DataBody = locationData;
-                var msg = PacketUtil.replyBinaryMessage(deviceID, messageID);
-                result.ReplyMsg = msg;
+                result.ReplyMsg = PacketUtil.replyBinaryMessage(deviceID, messageID);
             }
             else
             {
@@ -145,7 +140,6 @@ namespace ZenreRix
             }
             else
             {
-                endbytes = new byte[bytes.Length];
                 endbytes = bytes;
             }
 

@@ -103,8 +103,7 @@ namespace ZenreRix
             // over the full array. The leading byte and the closing 0x7E both fall inside or
             // outside that length together; for a frame of 7E AA BB 7E the index is 2 and bytes
             // 0..1 are unescaped.
-            var msgBodyBuf = unescape(bytes, index).ToArray();
-            return msgBodyBuf;
+            return unescape(bytes, index).ToArray();
         }
 
         /// <summary>
@@ -316,8 +315,7 @@ namespace ZenreRix
                             // is the unlock result. A result of 255 means failure; 1..99 also
                             // records a fence id.
                             byte[] pwdBuf = value.Skip(1).Take(6).ToArray();
-                            String pwd = Common.ByteToASCII(pwdBuf);
-                            lockEvent.Password = pwd;
+                            lockEvent.Password = Common.ByteToASCII(pwdBuf);
                             if (value.Length > 7)
                             {
                                 int result = value[7];
@@ -339,8 +337,7 @@ namespace ZenreRix
                         {
                             // For these types too the six password bytes follow the type byte.
                             byte[] pwdBuf = value.Skip(1).Take(6).ToArray();
-                            String pwd = Common.ByteToASCII(pwdBuf);
-                            lockEvent.Password = pwd;
+                            lockEvent.Password = Common.ByteToASCII(pwdBuf);
                             lockEvent.UnLockStatus = 0;
                         }
                         else if (type == 0x22 && value.Length > 4)
@@ -382,14 +379,12 @@ namespace ZenreRix
                     case 0x30:
                         if (value.Length < 1)
                             break;
-                        int signal4g = value[0];
-                        location.GSMSignal = signal4g;
+                        location.GSMSignal = value[0];
                         break;
                     case 0x31:
                         if (value.Length < 1)
                             break;
-                        int gpsSignal = value[0];
-                        location.GpsSignal = gpsSignal;
+                        location.GpsSignal = value[0];
                         break;
                     case 0x32:
                         if (value.Length < 1)
@@ -428,8 +423,7 @@ namespace ZenreRix
                         if (model == 0x1E || model == 0x1F || model == 0x3D || model == 0x20 || model == 0x29 || model == 0x41)
                         {
                             // The rest of the value is the phone number text, decoded as UTF-8.
-                            string numbers = UTF8Encoding.UTF8.GetString(value.Skip(1).Take(value.Length - 1).ToArray());
-                            location.TelePhone = numbers;
+                            location.TelePhone = UTF8Encoding.UTF8.GetString(value.Skip(1).Take(value.Length - 1).ToArray());
                         }
                         break;
                     case 0x33:
@@ -505,8 +499,7 @@ namespace ZenreRix
                     case 0xD4:
                         if (value.Length < 1)
                             break;
-                        int battery = value[0];
-                        location.Battery = battery;
+                        location.Battery = value[0];
                         break;
                     case 0xD5:
                         if (value.Length < 2)
@@ -563,8 +556,7 @@ namespace ZenreRix
                     case 0xE7:
                         if (value.Length < 4)
                             break;
-                        uint cameraEventflowId = Common.SwapUInt32(BitConverter.ToUInt32(value, 0));
-                        location.CameraEventFlowID = cameraEventflowId;
+                        location.CameraEventFlowID = Common.SwapUInt32(BitConverter.ToUInt32(value, 0));
                         break;
                     case 0xEE:
                         if (value.Length < 5)
@@ -576,26 +568,22 @@ namespace ZenreRix
                         location.Module4GStatus = (val >> 2) & 0x03;
                         break;
                     case 0xF2:
-                        string imeiStr = UTF8Encoding.UTF8.GetString(value.Skip(0).Take(value.Length).ToArray());
-                        location.Imei = imeiStr;
+                        location.Imei = UTF8Encoding.UTF8.GetString(value.Skip(0).Take(value.Length).ToArray());
                         break;
                     case 0xF4:
                         if (value.Length < 1)
                             break;
-                        int networkTypeVal = value[0];
-                        location.NetworkType = networkTypeVal;
+                        location.NetworkType = value[0];
                         break;
                     case 0xF5:
                         if (value.Length < 2)
                             break;
-                        int icl = Common.SwapUInt16(BitConverter.ToUInt16(value, 0));
-                        location.Illuminance = icl;
+                        location.Illuminance = Common.SwapUInt16(BitConverter.ToUInt16(value, 0));
                         break;
                     case 0xF9:
                         if (value.Length < 2)
                             break;
-                        int profu = Common.SwapUInt16(BitConverter.ToUInt16(value, 0));
-                        location.ProtocolVersion = profu;
+                        location.ProtocolVersion = Common.SwapUInt16(BitConverter.ToUInt16(value, 0));
                         break;
                     case 0xFA:
                         if (value.Length < 6)
@@ -613,27 +601,21 @@ namespace ZenreRix
                     case 0xFC:
                         if (value.Length < 1)
                             break;
-                        int fenceId = value[0];
-                        location.FenceId = fenceId;
+                        location.FenceId = value[0];
                         break;
                     case 0xFD:
                         if (value.Length < 9)
                             break;
                         // Cell layout is MCC 0-1, MNC 2, cell id 3-6 and LAC 7-8, all big-endian.
-                        int mcc = Common.SwapUInt16(BitConverter.ToUInt16(value, 0));
-                        location.MCC = mcc;
-                        int mnc = value[2];
-                        location.MNC = mnc;
-                        long cellid = Common.SwapUInt32(BitConverter.ToUInt32(value, 3));
-                        location.CELLID = cellid;
-                        int lac = Common.SwapUInt16(BitConverter.ToUInt16(value, 7));
-                        location.LAC = lac;
+                        location.MCC = Common.SwapUInt16(BitConverter.ToUInt16(value, 0));
+                        location.MNC = value[2];
+                        location.CELLID = Common.SwapUInt32(BitConverter.ToUInt32(value, 3));
+                        location.LAC = Common.SwapUInt16(BitConverter.ToUInt16(value, 7));
                         break;
                     case 0xFE:
                         if (value.Length < 4)
                             break;
-                        uint liColumn = Common.SwapUInt32(BitConverter.ToUInt32(value, 0));
-                        location.Mileage = liColumn;
+                        location.Mileage = Common.SwapUInt32(BitConverter.ToUInt32(value, 0));
                         break;
                 }
             }
@@ -699,10 +681,8 @@ namespace ZenreRix
         {
             try
             {
-                string replyResult = string.Format("({0},{1},{2},{3},{4},{5})", itemList[0], itemList[1], itemList[2]
+                return string.Format("({0},{1},{2},{3},{4},{5})", itemList[0], itemList[1], itemList[2]
                     , itemList[3], itemList[4], DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
-
-                return replyResult;
             }
             catch (Exception)
             {
