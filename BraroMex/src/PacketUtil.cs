@@ -34,17 +34,17 @@ namespace BraroMex
             {
                 byte tempByte = bytes[i];
                 //反切换
-                if (tempByte == (byte)0x7d)
+                if (tempByte == 0x7d)
                 {
                     byte nextByte = bytes[i + 1];
 
-                    if (nextByte == (byte)0x01)
+                    if (nextByte == 0x01)
                     {
-                        byteList.Add((byte)0x7d);
+                        byteList.Add(0x7d);
                     }
-                    else if (nextByte == (byte)0x02)
+                    else if (nextByte == 0x02)
                     {
-                        byteList.Add((byte)0x7e);
+                        byteList.Add(0x7e);
                     }
                     else
                     {
@@ -91,21 +91,21 @@ namespace BraroMex
             }
 
             //定位方式
-            int locationType = (int)Common.getBitValue(status, 18);
+            int locationType = Common.getBitValue(status, 18);
             if (locationType == 0)
             {
-                locationType = (int)Common.getBitValue(status, 19);
+                locationType = Common.getBitValue(status, 19);
             }
             if (locationType == 0)
             {
-                locationType = (int)Common.getBitValue(status, 1);
+                locationType = Common.getBitValue(status, 1);
             }
             if (locationType == 0)
             {
-                locationType = (int)Common.getBitValue(status, 6) > 0 ? 2 : 0;
+                locationType = Common.getBitValue(status, 6) > 0 ? 2 : 0;
             }
             //拆卸状态
-            int dismantleStatus = (int)Common.getBitValue(status, 7);
+            int dismantleStatus = Common.getBitValue(status, 7);
             //数据类型,0是实时上传的数据
             int dataType = 0;
 
@@ -114,14 +114,14 @@ namespace BraroMex
                 dataType = 1;
             }
             //运动状态
-            int motionStatus = (int)Common.getBitValue(status, 12);
+            int motionStatus = Common.getBitValue(status, 12);
 
             //门状态
-            int doorStatus = (int)Common.getBitValue(status, 17);
+            int doorStatus = Common.getBitValue(status, 17);
             //自检状态
-            int checkSelfStatus = (int)Common.getBitValue(status, 23);
+            int checkSelfStatus = Common.getBitValue(status, 23);
             //供电状态
-            int extraChargeStatus = (int)Common.getBitValue(status, 30);
+            int extraChargeStatus = Common.getBitValue(status, 30);
             //唤醒方式
             long awaken = (status & 0x0f000000) >> 24;
             //报警类型
@@ -162,9 +162,9 @@ namespace BraroMex
             byte[] extraData = null;
             while (msgBody.Length > 1)
             {
-                int tag = (int)msgBody[0];
+                int tag = msgBody[0];
 
-                int dataLen = (int)msgBody[1];
+                int dataLen = msgBody[1];
 
                 if (msgBody.Length - 2 < dataLen)
                 {
@@ -245,9 +245,9 @@ namespace BraroMex
                         byte[] otherExtraBytes = extraData.Skip(1).Take(extraData.Length - 1).ToArray();
                         while (otherExtraBytes.Length > 1)
                         {
-                            int generalTag = (int)otherExtraBytes[0];
+                            int generalTag = otherExtraBytes[0];
 
-                            int tagDataLen = (int)otherExtraBytes[1];
+                            int tagDataLen = otherExtraBytes[1];
                             if (otherExtraBytes.Length - 2 < tagDataLen)
                             {
                                 break;
@@ -264,7 +264,7 @@ namespace BraroMex
                                         break;
                                     }
                                     int alarmFlag = Common.SwapUInt16(BitConverter.ToUInt16(extraGeneral, 0));
-                                    int alarmType = (int)extraGeneral[2];
+                                    int alarmType = extraGeneral[2];
 
                                     long alarmVal = Common.SwapUInt32(BitConverter.ToUInt32(extraGeneral, 3));
 
@@ -426,7 +426,7 @@ namespace BraroMex
                         {
                             break;
                         }
-                        int alarmTypeToInt = (int)extraData[0];
+                        int alarmTypeToInt = extraData[0];
                         //up
                         long alarmUp = Common.SwapUInt32(BitConverter.ToUInt32(extraData, 1));
 
@@ -498,7 +498,7 @@ namespace BraroMex
                         {
                             break;
                         }
-                        location.NetworkType = (int)extraData[0];
+                        location.NetworkType = extraData[0];
                         break;
 
                     //Illuminance
@@ -576,7 +576,7 @@ namespace BraroMex
                         break;
                     case 0xFC:
                         //电子围栏ID
-                        location.FenceId = (int)extraData[0];
+                        location.FenceId = extraData[0];
                         break;
                     case 0xFD:
                         //基站信息
@@ -589,7 +589,7 @@ namespace BraroMex
                         location.MCC = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 0));
                         if (extraData.Length == 9)
                         {
-                            location.MNC = (int)extraData[2];
+                            location.MNC = extraData[2];
                             location.CELLID = Common.SwapUInt32(BitConverter.ToUInt32(extraData, 3));
                             location.LAC = Common.SwapUInt16(BitConverter.ToUInt16(extraData, 7));
                         }
@@ -677,7 +677,7 @@ namespace BraroMex
             byteList.AddRange(Common.HexStringToBytes("0200"));
 
             //check code
-            byteList.Add((byte)0);
+            byteList.Add(0);
             byteList.Add(Common.xor(byteList));
             byte[] messageByteArr = Common.escape(byteList);
             // ---- 组包  标志位(1byte)+消息头+消息体+校验码+标志位(1byte)

@@ -99,10 +99,10 @@ namespace Jt705DataParser
             }
 
             //地址提供方式
-            int locationType = (int)Common.getBitValue(statusflag, 18);
+            int locationType = Common.getBitValue(statusflag, 18);
             if (locationType == 0)
             {
-                locationType = (int)Common.getBitValue(statusflag, 1);
+                locationType = Common.getBitValue(statusflag, 1);
             }
             //判断是WIFI还是基站定位：，先看GPS定位 //WIFI或基站定位
             if (locationType == 0)
@@ -111,8 +111,8 @@ namespace Jt705DataParser
             }
 
             //位置是否解锁
-            int isunLock = (int)Common.getBitValue(statusflag, 20);
-            int isunLockOld = (int)Common.getBitValue(statusflag, 21);//位置是否解锁判断：除却老协议的，剩下的全看是否是解锁位置点。
+            int isunLock = Common.getBitValue(statusflag, 20);
+            int isunLockOld = Common.getBitValue(statusflag, 21);//位置是否解锁判断：除却老协议的，剩下的全看是否是解锁位置点。
 
             //判断是否解锁点
             int islocked = 0;
@@ -123,8 +123,8 @@ namespace Jt705DataParser
                 islocked = 1;
             }
 
-            int backCoverStatus = (int)Common.getBitValue(statusflag, 13);
-            int mainBatteryStatus = (int)Common.getBitValue(statusflag, 7);//主电源欠压
+            int backCoverStatus = Common.getBitValue(statusflag, 13);
+            int mainBatteryStatus = Common.getBitValue(statusflag, 7);//主电源欠压
 
             int dataType = 0;
             // Only the bit pairs 00 and 01 are mapped; every other combination of bits 10 and 11
@@ -138,12 +138,12 @@ namespace Jt705DataParser
                 dataType = 1;//其他盲区补报数据
             }
 
-            int motionStatus = (int)Common.getBitValue(statusflag, 12);
-            int cameraUploadStatus = (int)Common.getBitValue(statusflag, 14);
+            int motionStatus = Common.getBitValue(statusflag, 12);
+            int cameraUploadStatus = Common.getBitValue(statusflag, 14);
 
-            int subBatteryStatus = (int)Common.getBitValue(statusflag, 22);
-            int checkself = (int)Common.getBitValue(statusflag, 23);
-            int ischarging = (int)Common.getBitValue(statusflag, 30);
+            int subBatteryStatus = Common.getBitValue(statusflag, 22);
+            int checkself = Common.getBitValue(statusflag, 23);
+            int ischarging = Common.getBitValue(statusflag, 30);
             // Six bits starting at bit 24 give a count from 0 to 63; a status of 0x05000000 gives
             // 5.
             long awaken = (statusflag >> 24) & 0x3f; //唤醒次数 低第 25-30 位

@@ -74,7 +74,7 @@ namespace RenbeNo
         public long CameraEventFlowID { get; set; }
 
         //报警类型
-        public int Alarm { get; set; } = (int)-1;
+        public int Alarm { get; set; } = -1;
     }
 
     public class LockEvent

@@ -432,16 +432,16 @@ namespace ZenreRix
                         if (value.Length < 23)
                             break;
                         BatteryEvent bEvent = new BatteryEvent();
-                        bEvent.Type = (Int32)value[0];
+                        bEvent.Type = value[0];
                         bEvent.BatteryInfo = Common.SwapUInt16(BitConverter.ToUInt16(value, 1));
-                        bEvent.JiyaStatus = Common.getBitValue((int)bEvent.BatteryInfo, 0);
-                        bEvent.HighTemp = Common.getBitValue((int)bEvent.BatteryInfo, 2);
+                        bEvent.JiyaStatus = Common.getBitValue(bEvent.BatteryInfo, 0);
+                        bEvent.HighTemp = Common.getBitValue(bEvent.BatteryInfo, 2);
                         // Bits 3-4 of the info word form a 2-bit field with values 0..3.
-                        bEvent.BatterChargeProtect = (Int32)((bEvent.BatteryInfo >> 3) & (0x00000003));
-                        bEvent.CollectDataType = Common.getBitValue((int)bEvent.BatteryInfo, 5);
+                        bEvent.BatterChargeProtect = (bEvent.BatteryInfo >> 3) & (0x00000003);
+                        bEvent.CollectDataType = Common.getBitValue(bEvent.BatteryInfo, 5);
                         UInt16 batteryVol = Common.SwapUInt16(BitConverter.ToUInt16(value, 3));
                         // Voltage is in hundredths; 1250 gives 12.50.
-                        bEvent.BatteryVol = (double)batteryVol / 100.0;
+                        bEvent.BatteryVol = batteryVol / 100.0;
                         UInt32 batteryFlow = Common.SwapUInt32(BitConverter.ToUInt32(value, 5));
                         var batteryFlowNeg = 0;
                         // Current is a two's-complement 32-bit value in hundredths; 0xFFFFFF9C
@@ -450,11 +450,11 @@ namespace ZenreRix
                         if (batteryFlow > 0x80000000)
                         {
                             batteryFlowNeg = (Int32)batteryFlow - 0x01 - unchecked((Int32)0xffffffff);
-                            bEvent.BatteryFlow = (double)batteryFlowNeg * 0.01;
+                            bEvent.BatteryFlow = batteryFlowNeg * 0.01;
                         }
                         else
                         {
-                            bEvent.BatteryFlow = (double)batteryFlow * 0.01;
+                            bEvent.BatteryFlow = batteryFlow * 0.01;
                         }
                         UInt16 batteryTemp = Common.SwapUInt16(BitConverter.ToUInt16(value, 9));
                         if (batteryTemp == 0xFFFF)
@@ -463,11 +463,11 @@ namespace ZenreRix
                         }
                         else
                         {
-                            int batteryTempInt = (Int32)batteryTemp;
+                            int batteryTempInt = batteryTemp;
                             // Temperature is stored in tenths with an offset of 50; 750 gives
                             // 75*0.1-50 = 25.0. 0xFFFF marks an invalid reading and is reported as
                             // -999.
-                            bEvent.BatteryTemp = (double)batteryTempInt * 0.1 - 50;
+                            bEvent.BatteryTemp = batteryTempInt * 0.1 - 50;
                         }
                         var soc = (Int32)value[11];
                         var soh = (Int32)value[12];
@@ -487,11 +487,11 @@ namespace ZenreRix
                         // Signed 16-bit value; 0xFFFE gives -2. 0x8000 itself stays positive.
                         if (valueVib > 0x8000)
                         {
-                            bEvent.BatteryVibValue = (Int32)valueVib - 65536;
+                            bEvent.BatteryVibValue = valueVib - 65536;
                         }
                         else
                         {
-                            bEvent.BatteryVibValue = (Int32)valueVib;
+                            bEvent.BatteryVibValue = valueVib;
                         }
                         bEvent.BatteryMax = Common.SwapUInt32(BitConverter.ToUInt32(value, 19));
                         location.BEvent = bEvent;
@@ -506,7 +506,7 @@ namespace ZenreRix
                             break;
                         UInt32 v1 = Common.SwapUInt16(BitConverter.ToUInt16(value, 0));
                         // Voltage in hundredths; 0x04B0 (1200) gives 12.00.
-                        location.Voltage = (double)v1 * 0.01;
+                        location.Voltage = v1 * 0.01;
                         break;
                     case 0xD8:
                         Dictionary<int, int> errorCodeMap = new Dictionary<int, int>();
@@ -661,7 +661,7 @@ namespace ZenreRix
             // Only the low 16 bits of the request serial number are echoed.
             msgBodyBuf.AddRange(Common.ShortToBytes((short)msgFlowId));//请求的流水号
             msgBodyBuf.AddRange(Common.HexStringToBytes("0200"));
-            msgBodyBuf.Add((byte)0);//状态码
+            msgBodyBuf.Add(0);//状态码
             msgBodyBuf.Add(Common.xor(msgBodyBuf));
 
             byte[] binaryBuf = Common.escape(msgBodyBuf);
