@@ -50,8 +50,8 @@ namespace BriteTia
         private static string parserLocation(byte[] bytes)
         {
             //解包
-            var terminalNumArr = PacketUtil.decodePacket(bytes);
-            if (terminalNumArr == null)
+            var packet = PacketUtil.decodePacket(bytes);
+            if (packet == null)
             {
                 endbytes = bytes;
                 return null;
@@ -64,20 +64,20 @@ namespace BriteTia
                 endbytes = bytes.Skip(frameLength).ToArray();
             }
 
-            if (terminalNumArr.Length < 13)
+            if (packet.Length < 13)
             {
                 return null;
             }
 
             var result = new Result();
-            int msgId = Common.SwapUInt16(BitConverter.ToUInt16(terminalNumArr, 1));
-            int attributes = Common.SwapUInt16(BitConverter.ToUInt16(terminalNumArr, 3));
+            int msgId = Common.SwapUInt16(BitConverter.ToUInt16(packet, 1));
+            int attributes = Common.SwapUInt16(BitConverter.ToUInt16(packet, 3));
             int msgBodyLength = attributes & 0x3ff; // 0011 1111 1111 消息体
-            var deviceID = terminalNumArr.Skip(5).Take(6).ToArray();
+            var deviceID = packet.Skip(5).Take(6).ToArray();
             result.DeviceID = Common.ByteToHexStr(deviceID).TrimStart('0');
-            int msgFlowId = Common.SwapUInt16(BitConverter.ToUInt16(terminalNumArr, 11));
+            int msgFlowId = Common.SwapUInt16(BitConverter.ToUInt16(packet, 11));
 
-            var body = terminalNumArr.Skip(13).Take(msgBodyLength).ToArray();
+            var body = packet.Skip(13).Take(msgBodyLength).ToArray();
             if (msgId == 0x200)
             {
                 LocationData dto= PacketUtil.parseLocationBody(body);
@@ -107,14 +107,14 @@ namespace BriteTia
             
              var result = new Result();
             byte[] itembytes = null;
-            int headindex = Common.BytesIndexOf(bytes, 0x29)+1;
-            if (headindex > 0)
+            int endIndex = Common.BytesIndexOf(bytes, 0x29)+1;
+            if (endIndex > 0)
             {
-                if (bytes.Length > headindex)
+                if (bytes.Length > endIndex)
                 {
-                    endbytes = bytes.Skip(headindex).Take(bytes.Length - headindex).ToArray();
+                    endbytes = bytes.Skip(endIndex).Take(bytes.Length - endIndex).ToArray();
                 }
-                itembytes = bytes.Skip(0).Take(headindex).ToArray();
+                itembytes = bytes.Skip(0).Take(endIndex).ToArray();
             }
             else {
                 endbytes=bytes;
@@ -124,7 +124,7 @@ namespace BriteTia
             string dataBody = Common.ByteToASCII(itembytes);
 
           string[] itemList= dataBody.Replace("(","").Replace(")","").Split(',');
-          // DeviceId, DeviceVersion, DeviceType, CmdName, Statues, CmdString, CmdId
+          // DeviceId, DeviceVersion, DeviceType, CmdName, Status, CmdString, CmdId
             result.DeviceID=itemList[0];
           string msgType= string.Empty;
           if(itemList.Length>5)

@@ -143,14 +143,14 @@ namespace BriteTia
                         int unLockTime = Common.SwapUInt16(BitConverter.ToUInt16(extraInfo, 0));
                         int status = extraInfo[2];
                         int isUnLocked = (status & 0x01) == 1 ? 0 : 1;//0--上锁，1--开锁
-                        int isMooving = (status & 0x02) > 0 ? 1 : 0;//0--静止，1--运动
-                        int isSimNormal = (status & 0x04) > 0 ? 1 : 0;//0 --Sim卡检测功能正常，1--Sim卡检测功能异常
+                        int isMoving = (status & 0x02) > 0 ? 1 : 0;//0--静止，1--运动
+                        int isSimAbnormal = (status & 0x04) > 0 ? 1 : 0;//0 --Sim卡检测功能正常，1--Sim卡检测功能异常
                         int awaken = status >> 3 & 0x07;                              //唤醒状态：000 GPS唤醒 ； 001 震动唤醒 ； 100 冲入电池唤醒 ； 010 充出电池唤醒 ； 101 状态改变唤醒 101 近距离无线唤醒 
                         location.LockStatus = isUnLocked;
                         location.LockRope=isUnLocked;
                         location.UnLockTime=unLockTime;
-                        location.RunStatus=isMooving;
-                        location.SimStatus=isSimNormal;
+                        location.RunStatus=isMoving;
+                        location.SimStatus=isSimAbnormal;
                         location.Awaken=awaken;
                         break;
                     case 0xDB:

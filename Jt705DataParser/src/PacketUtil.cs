@@ -11,9 +11,9 @@ namespace Jt705DataParser
         {
             // The search starts after byte 0 so the leading 0x7E frame marker is not found as the
             // end; the index found is relative to this shifted copy.
-            var checksumBuf = bytes.Skip(1).Take(bytes.Length - 1).ToArray();
+            var frameBuf = bytes.Skip(1).Take(bytes.Length - 1).ToArray();
 
-            int end = Common.BytesIndexOf(checksumBuf, 0x7E);
+            int end = Common.BytesIndexOf(frameBuf, 0x7E);
             // A result of 0 means the closing marker sits right after the opening one, so there is
             // no body; null covers that case and a missing terminator.
             if (end <= 0)
@@ -79,8 +79,8 @@ namespace Jt705DataParser
             uint statusflag = Common.SwapUInt32(BitConverter.ToUInt32(msgBodyBuf, 4));
             // Coordinates are unsigned millionths of a degree; 22543210 gives 22.543210. The sign
             // comes from status bits 2 and 3 below.
-            double latittude = Common.SwapUInt32(BitConverter.ToUInt32(msgBodyBuf, 8)) * 0.000001;
-            double longittude = Common.SwapUInt32(BitConverter.ToUInt32(msgBodyBuf, 12)) * 0.000001;
+            double latitude = Common.SwapUInt32(BitConverter.ToUInt32(msgBodyBuf, 8)) * 0.000001;
+            double longitude = Common.SwapUInt32(BitConverter.ToUInt32(msgBodyBuf, 12)) * 0.000001;
             int altitude = Common.SwapUInt16(BitConverter.ToUInt16(msgBodyBuf, 16));
             // Speed is in tenths; 1234 gives 123.4, and the value stored later is cut to 123.
             double speed = (Common.SwapUInt16(BitConverter.ToUInt16(msgBodyBuf, 18)) * 0.1);
@@ -91,11 +91,11 @@ namespace Jt705DataParser
             //经纬度南北纬东西经
             if (Common.getBitValue(statusflag, 2) == 1)
             {
-                latittude = -latittude;
+                latitude = -latitude;
             }
             if (Common.getBitValue(statusflag, 3) == 1)
             {
-                longittude = -longittude;
+                longitude = -longitude;
             }
 
             //地址提供方式
@@ -115,12 +115,12 @@ namespace Jt705DataParser
             int isunLockOld = Common.getBitValue(statusflag, 21);//位置是否解锁判断：除却老协议的，剩下的全看是否是解锁位置点。
 
             //判断是否解锁点
-            int islocked = 0;
+            int isUnlocked = 0;
             // Either the current unlock bit 20 or the older bit 21 marks the point as unlocked,
             // while LockRope keeps only bit 20.
             if (isunLock == 1 || isunLockOld == 1)
             {
-                islocked = 1;
+                isUnlocked = 1;
             }
 
             int backCoverStatus = Common.getBitValue(statusflag, 13);
@@ -151,13 +151,13 @@ namespace Jt705DataParser
 
             LocationData location = new LocationData();
             location.GpsTime = time;
-            location.Latitude = latittude;
-            location.Longitude = longittude;
+            location.Latitude = latitude;
+            location.Longitude = longitude;
             location.LocationType = locationType;
             location.Speed = (int)speed;
             location.Direction = direction;
             location.Altitude = altitude;
-            location.LockStatus = islocked;
+            location.LockStatus = isUnlocked;
             location.LockRope = isunLock;
 
             location.Alarm = alarm;
@@ -201,7 +201,7 @@ namespace Jt705DataParser
                     return;
                 }
 
-                msgTemp = msgBody.Skip(2).Take(0x00 + len).ToArray();
+                msgTemp = msgBody.Skip(2).Take(len).ToArray();
 
 
                 //读取下一个位置，为计算偏移做准备
@@ -409,7 +409,7 @@ namespace Jt705DataParser
                 else if (id == 0xD8)
                 { //温湿度设备最近一次发送的错误数据
 
-                    Dictionary<int, int> locationMap = new Dictionary<int, int>();
+                    Dictionary<int, int> errorCodeMap = new Dictionary<int, int>();
 
                     // The value is read as code and type byte pairs; an odd trailing byte is
                     // ignored and a repeated code keeps its last type.
@@ -418,10 +418,10 @@ namespace Jt705DataParser
                         int errorCode = msgTemp[i];
                         int type = msgTemp[i + 1];
 
-                        locationMap[errorCode] = type;
+                        errorCodeMap[errorCode] = type;
                     }
 
-                    location.ErrorCodeMap = locationMap;
+                    location.ErrorCodeMap = errorCodeMap;
                 }
                 else if (id == 0xE7)
                 { //摄像头事件流水号
@@ -454,7 +454,7 @@ namespace Jt705DataParser
                     {
                         int WifiEvent = msgTemp[0];
                         string WifiNumber = Encoding.UTF8.GetString(msgTemp.Skip(1).Take(36).ToArray());
-                        WifiNumber = WifiNumber.Replace("\0", ""); ;
+                        WifiNumber = WifiNumber.Replace("\0", "");
                         location.WifiEvent = WifiEvent;
                         location.WifiNumber = WifiNumber;
                     }
@@ -508,7 +508,7 @@ namespace Jt705DataParser
                     if (msgTemp.Length > 19)
                     {
                         string containerName = Encoding.UTF8.GetString(msgTemp.Skip(0).Take(20).ToArray());
-                        containerName = containerName.Replace("\0", ""); ;
+                        containerName = containerName.Replace("\0", "");
                         location.ContainerName = containerName;
                     }
 

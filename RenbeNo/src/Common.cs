@@ -212,8 +212,8 @@ namespace RenbeNo
             char[] trs = new char[tp.Length];
             for (int i = 0; i < trs.Length; i++)
             {
-                int x16 = Convert.ToInt32(tp[i]);
-                trs[i] = Convert.ToChar(x16);
+                int code = Convert.ToInt32(tp[i]);
+                trs[i] = Convert.ToChar(code);
             }
             return new string(trs);
         }

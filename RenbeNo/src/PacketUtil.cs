@@ -202,8 +202,8 @@ namespace RenbeNo
             //附加信息
             if (msgBodyBuf.Length > 35)
             {
-                byte[] msgBodyArr35 = msgBodyBuf.Skip(35).Take(msgBodyBuf.Length - 35).ToArray();
-                parseExtraInfo(msgBodyArr35, locationData);
+                byte[] extraInfoArr = msgBodyBuf.Skip(35).Take(msgBodyBuf.Length - 35).ToArray();
+                parseExtraInfo(extraInfoArr, locationData);
             }
 
             return locationData;
@@ -388,9 +388,9 @@ namespace RenbeNo
                     case 0xD5:  //电池电压
                         if (extraInfoBuf.Length < 2)
                             break;
-                        int battery = Common.SwapUInt16(BitConverter.ToUInt16(extraInfoBuf, 0));
+                        int voltage = Common.SwapUInt16(BitConverter.ToUInt16(extraInfoBuf, 0));
                         // The unit is hundredths of a volt, so 370 gives 3.70.
-                        location.Voltage = battery * 0.01;
+                        location.Voltage = voltage * 0.01;
                         break;
 
                     case 0xE7:  //事件ID
@@ -468,7 +468,7 @@ namespace RenbeNo
         {
             // This byte is the incoming flow id plus one. It wraps to 0 after 255.
             byte softVersion = (byte)(msgFlowId + 1); //后台版本号-自编自定义
-            byte[] msgIdArr = { softVersion };
+            byte[] softVersionArr = { softVersion };
 
             List<byte> bytelist = new List<byte>();
             //首标志识别
@@ -476,7 +476,7 @@ namespace RenbeNo
             //终端号--设备号
             bytelist.AddRange(Common.HexStringToBytes("0003"));  //协议长度03
             bytelist.AddRange(terminalNumArr);  //6byte
-            bytelist.AddRange(msgIdArr);
+            bytelist.AddRange(softVersionArr);
             // Echoes the message id being acknowledged, big-endian.
             bytelist.AddRange(Common.ShortToBytes((short)msgId));
             //"00" 成功标志

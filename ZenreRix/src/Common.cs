@@ -220,8 +220,8 @@ namespace ZenreRix
         {
             // A new Random on every call is seeded from the clock, so calls made close together
             // can return the same value; max is exclusive.
-            Random ro = new Random();
-            return (short)ro.Next(min, max);
+            Random random = new Random();
+            return (short)random.Next(min, max);
         }
 
         /// <summary>

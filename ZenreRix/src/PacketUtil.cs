@@ -195,12 +195,12 @@ namespace ZenreRix
             if (locationType == 0)
                 locationType = Common.getBitValue(status, 6) > 0 ? 2 : 0;
             // 锁绳状态  开锁 /关锁  LOCK_STATUS = 0 / 1
-            int stuffStatus = Common.getBitValue(status, 20); // 绳
+            int ropeStatus = Common.getBitValue(status, 20); // 绳
             int lockStatus = Common.getBitValue(status, 21); // 锁
-            int lockStuffStatus = 0;
+            int lockRopeStatus = 0;
             // The lock counts as closed when either the rope bit or the lock bit is set.
-            if (stuffStatus == 1 || lockStatus == 1)
-                lockStuffStatus = 1;
+            if (ropeStatus == 1 || lockStatus == 1)
+                lockRopeStatus = 1;
             // 后盖
             int backCover = Common.getBitValue(status, 13);
             // 上半年，下半年数据上传时间
@@ -255,8 +255,8 @@ namespace ZenreRix
             locationData.Speed = (int)speed;
             locationData.Direction = direction;
             locationData.Altitude = altitude;
-            locationData.LockStatus = lockStuffStatus;
-            locationData.LockRope = stuffStatus;
+            locationData.LockStatus = lockRopeStatus;
+            locationData.LockRope = ropeStatus;
             locationData.Alarm = alarmResult;
             locationData.BackCover = backCover;
             locationData.Awaken = (int)wakeupMode;
@@ -345,10 +345,10 @@ namespace ZenreRix
                             // A 4-byte card number at offsets 1..4 is zero-padded to 10 digits;
                             // 305419896 becomes "0305419896". A zero card number leaves CardNo
                             // unset.
-                            long key2code = Common.SwapUInt32(BitConverter.ToUInt32(value, 1));
-                            if (key2code != 0)
+                            long cardNo = Common.SwapUInt32(BitConverter.ToUInt32(value, 1));
+                            if (cardNo != 0)
                             {
-                                lockEvent.CardNo = key2code.ToString().PadLeft(10, '0');
+                                lockEvent.CardNo = cardNo.ToString().PadLeft(10, '0');
                             }
                             if (value.Length > 5)
                             {
@@ -368,10 +368,10 @@ namespace ZenreRix
                         }
                         else if ((type == 0x23 || type == 0x2A || type == 0x2B) && value.Length > 4)
                         {
-                            long key2code = Common.SwapUInt32(BitConverter.ToUInt32(value, 1));
-                            if (key2code != 0)
+                            long cardNo = Common.SwapUInt32(BitConverter.ToUInt32(value, 1));
+                            if (cardNo != 0)
                             {
-                                lockEvent.CardNo = key2code.ToString().PadLeft(10, '0');
+                                lockEvent.CardNo = cardNo.ToString().PadLeft(10, '0');
                             }
                         }
                         location.LockEvent = lockEvent;
@@ -504,9 +504,9 @@ namespace ZenreRix
                     case 0xD5:
                         if (value.Length < 2)
                             break;
-                        UInt32 v1 = Common.SwapUInt16(BitConverter.ToUInt16(value, 0));
+                        UInt32 voltage = Common.SwapUInt16(BitConverter.ToUInt16(value, 0));
                         // Voltage in hundredths; 0x04B0 (1200) gives 12.00.
-                        location.Voltage = v1 * 0.01;
+                        location.Voltage = voltage * 0.01;
                         break;
                     case 0xD8:
                         Dictionary<int, int> errorCodeMap = new Dictionary<int, int>();
