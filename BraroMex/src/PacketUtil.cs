@@ -713,65 +713,65 @@ namespace BraroMex
             if (Common.getBitValue(alarmFlag, 2) == 1)
             {
                 //601
-                finalResult = 1;
+                finalResult = (int)AlarmTypeEnum.ALARM_1;
             }
             else if (Common.getBitValue(alarmFlag, 3) == 1)
             {
                 //703
-                finalResult = 2;
+                finalResult = (int)AlarmTypeEnum.ALARM_2;
             }
             else if (Common.getBitValue(alarmFlag, 7) == 1)
             {
                 //7
-                finalResult = 3;
+                finalResult = (int)AlarmTypeEnum.ALARM_3;
             }
             else if (Common.getBitValue(alarmFlag, 11) == 1 && Common.getBitValue(alarmFlag, 10) == 0)
             {
                 //8
-                finalResult = 4;
+                finalResult = (int)AlarmTypeEnum.ALARM_4;
             }
             else if (Common.getBitValue(alarmFlag, 11) == 0 && Common.getBitValue(alarmFlag, 10) == 1)
             {
                 //8
-                finalResult = 5;
+                finalResult = (int)AlarmTypeEnum.ALARM_5;
             }
             else if (Common.getBitValue(alarmFlag, 13) == 1 && Common.getBitValue(alarmFlag, 12) == 0)
             {
                 //9
-                finalResult = 6;
+                finalResult = (int)AlarmTypeEnum.ALARM_6;
             }
             else if (Common.getBitValue(alarmFlag, 13) == 0 && Common.getBitValue(alarmFlag, 12) == 1)
             {
                 //9
-                finalResult = 7;
+                finalResult = (int)AlarmTypeEnum.ALARM_7;
             }
             else if (Common.getBitValue(alarmFlag, 16) == 1)
             {
                 //12
-                finalResult = 8;
+                finalResult = (int)AlarmTypeEnum.ALARM_8;
             }
             else if (Common.getBitValue(alarmFlag, 25) == 1 && Common.getBitValue(alarmFlag, 24) == 0)
             {
                 //glass
-                finalResult = 9;
+                finalResult = (int)AlarmTypeEnum.ALARM_9;
             }
             else if (Common.getBitValue(alarmFlag, 25) == 0 && Common.getBitValue(alarmFlag, 24) == 1)
             {
                 //glass
-                finalResult = 10;
+                finalResult = (int)AlarmTypeEnum.ALARM_10;
             }
             else if (Common.getBitValue(alarmFlag, 27) == 1 && Common.getBitValue(alarmFlag, 26) == 0)
             {
                 //high temperature 
-                finalResult = 11;
+                finalResult = (int)AlarmTypeEnum.ALARM_11;
             }
             else if (Common.getBitValue(alarmFlag, 27) == 0 && Common.getBitValue(alarmFlag, 26) == 1)
             {
-                finalResult = 12;
+                finalResult = (int)AlarmTypeEnum.ALARM_12;
             }
             else if (Common.getBitValue(alarmFlag, 29) == 1)
             {
-                finalResult = 13;
+                finalResult = (int)AlarmTypeEnum.ALARM_13;
             }
 
             return finalResult;

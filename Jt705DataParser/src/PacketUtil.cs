@@ -261,19 +261,19 @@ namespace Jt705DataParser
                         // codes 0x19 to 0x1C.
                         if (eventType == 0x14)
                         {
-                            location.Alarm = 0x19;
+                            location.Alarm = (int)AlarmTypeEnum.ALARM_25;
                         }
                         else if (eventType == 0x15)
                         {
-                            location.Alarm = 0x1A;
+                            location.Alarm = (int)AlarmTypeEnum.ALARM_26;
                         }
                         else if (eventType == 0x16)
                         {
-                            location.Alarm = 0x1B;
+                            location.Alarm = (int)AlarmTypeEnum.ALARM_27;
                         }
                         else
                         {
-                            location.Alarm = 0x1C;
+                            location.Alarm = (int)AlarmTypeEnum.ALARM_28;
                         }
                     }
                     else if (eventType == 0x22)
@@ -637,124 +637,124 @@ namespace Jt705DataParser
             if (Common.getBitValue(alarmFlag, 1) == 1)
             {
                 //紧急报警
-                alarm = 0x01;
+                alarm = (int)AlarmTypeEnum.ALARM_1;
             }
             else if (Common.getBitValue(alarmFlag, 4) == 1)
             {
                 //进区域
-                alarm = 0x02;
+                alarm = (int)AlarmTypeEnum.ALARM_2;
             }
             else if (Common.getBitValue(alarmFlag, 5) == 1)
             {
                 //出区域
-                alarm = 0x03;
+                alarm = (int)AlarmTypeEnum.ALARM_3;
             }
             else if (Common.getBitValue(alarmFlag, 6) == 1)
             {
                 //路线偏离报警
-                alarm = 0x04;
+                alarm = (int)AlarmTypeEnum.ALARM_4;
             }
             else if (Common.getBitValue(alarmFlag, 7) == 1)
             {
                 //主电源欠压
-                alarm = 0x05;
+                alarm = (int)AlarmTypeEnum.ALARM_5;
             }
             else if (Common.getBitValue(alarmFlag, 8) == 1)
             {
-                alarm = 0x06;
+                alarm = (int)AlarmTypeEnum.ALARM_6;
                 //主电源掉电
             }
             else if (Common.getBitValue(alarmFlag, 9) == 1)
             {
-                alarm = 0x07;
+                alarm = (int)AlarmTypeEnum.ALARM_7;
                 //主电源开路
             }
             else if (Common.getBitValue(alarmFlag, 11) == 1)
             {
-                alarm = 0x08;
+                alarm = (int)AlarmTypeEnum.ALARM_8;
                 //GPS模块开路
             }
             else if (Common.getBitValue(alarmFlag, 13) == 1 && Common.getBitValue(alarmFlag, 14) == 0 && Common.getBitValue(alarmFlag, 15) == 0)
             {
                 //超速报警
-                alarm = 0x09;
+                alarm = (int)AlarmTypeEnum.ALARM_9;
             }
             else if (Common.getBitValue(alarmFlag, 13) == 0 && Common.getBitValue(alarmFlag, 14) == 1 && Common.getBitValue(alarmFlag, 15) == 0)
             {
                 //进出路线2: 出路线2
-                alarm = 0x0A;
+                alarm = (int)AlarmTypeEnum.ALARM_10;
             }
             else if (Common.getBitValue(alarmFlag, 13) == 1 && Common.getBitValue(alarmFlag, 14) == 1 && Common.getBitValue(alarmFlag, 15) == 0)
             {
                 //进出路线3: 进路线3
-                alarm = 0x0B;
+                alarm = (int)AlarmTypeEnum.ALARM_11;
             }
             else if (Common.getBitValue(alarmFlag, 13) == 0 && Common.getBitValue(alarmFlag, 14) == 0 && Common.getBitValue(alarmFlag, 15) == 1)
             {
                 //进出路线4: 进路线4
-                alarm = 0x0C;
+                alarm = (int)AlarmTypeEnum.ALARM_12;
             }
             else if (Common.getBitValue(alarmFlag, 13) == 1 && Common.getBitValue(alarmFlag, 14) == 0 && Common.getBitValue(alarmFlag, 15) == 1)
             {
                 //进出路线5: 出路线5
-                alarm = 0x0D;
+                alarm = (int)AlarmTypeEnum.ALARM_13;
             }
 
             else if (Common.getBitValue(alarmFlag, 16) == 1)
             {
-                alarm = 0x0E;
+                alarm = (int)AlarmTypeEnum.ALARM_14;
             }
             else if (Common.getBitValue(alarmFlag, 17) == 1)
             {
 
                 //非法震动 ,可能是撬开，也可能是移动
-                alarm = 0x0F;
+                alarm = (int)AlarmTypeEnum.ALARM_15;
             }
             else if (Common.getBitValue(alarmFlag, 18) == 1)
             {
-                alarm = 0x10;
+                alarm = (int)AlarmTypeEnum.ALARM_16;
             //光感出现异常    
             //非法前窗移除
         }
             else if (Common.getBitValue(alarmFlag, 19) == 1)
             {
-                alarm = 0x11;
+                alarm = (int)AlarmTypeEnum.ALARM_17;
                 //卫星干扰或屏蔽仪
             }
             else if (Common.getBitValue(alarmFlag, 20) == 1)
             {
-                alarm = 0x12;
+                alarm = (int)AlarmTypeEnum.ALARM_18;
                 //格伯锁开锁
                 //位置解锁
             }
             else if (Common.getBitValue(alarmFlag, 21) == 1)
             {
-                alarm = 0x13;
+                alarm = (int)AlarmTypeEnum.ALARM_19;
                 //集装箱倾斜
             }
             else if (Common.getBitValue(alarmFlag, 22) == 1)
             {
-                alarm = 0x14;
+                alarm = (int)AlarmTypeEnum.ALARM_20;
                 //格伯锁绳索未安装
             }
             else if (Common.getBitValue(alarmFlag, 23) == 1)
             {
-                alarm = 0x15;
+                alarm = (int)AlarmTypeEnum.ALARM_21;
                 //格伯锁绳索剪断
             }
             else if (Common.getBitValue(alarmFlag, 24) == 1)
             {
-                alarm = 0x16;
+                alarm = (int)AlarmTypeEnum.ALARM_22;
                 //温湿度传感器损坏
             }
             else if (Common.getBitValue(alarmFlag, 28) == 1)
             {
-                alarm = 0x17;
+                alarm = (int)AlarmTypeEnum.ALARM_23;
                 //备用电池失效
             }
             else if (Common.getBitValue(alarmFlag, 29) == 1)
             {
-                alarm = 0x18;
+                alarm = (int)AlarmTypeEnum.ALARM_24;
                 //前窗开关告警
             }
             return alarm;

@@ -525,62 +525,62 @@ namespace RenbeNo
             if (Common.getBitValue(alarmFlag, 0) == 1)
             {
                 //低电报警
-                alarm = 1;
+                alarm = (int)AlarmTypeEnum.ALARM_1;
             }
             else if (Common.getBitValue(alarmFlag, 1) == 1)
             {
                 //电子围栏告警
-                alarm = 2;
+                alarm = (int)AlarmTypeEnum.ALARM_2;
             }
             else if (Common.getBitValue(alarmFlag, 3) == 1)
             {
                 //冲击报警
-                alarm = 3;
+                alarm = (int)AlarmTypeEnum.ALARM_3;
             }
             else if (Common.getBitValue(alarmFlag, 5) == 1)
             {
                 //SOS 报警
-                alarm = 4;
+                alarm = (int)AlarmTypeEnum.ALARM_4;
             }
             else if (Common.getBitValue(alarmFlag, 6) == 1)
             {
                 //超速报警
-                alarm = 5;
+                alarm = (int)AlarmTypeEnum.ALARM_5;
             }
             else if (Common.getBitValue(alarmFlag, 7) == 1)
             {
                 //疲劳报警
-                alarm = 6;
+                alarm = (int)AlarmTypeEnum.ALARM_6;
             }
             else if (Common.getBitValue(alarmFlag, 8) == 1)
             {
                 // IM-OFFLINE;
-                alarm = 7;
+                alarm = (int)AlarmTypeEnum.ALARM_7;
             }
             else if (Common.getBitValue(alarmFlag, 9) == 1)
             {
                 //手机蓝牙 ok
-                alarm = 8;
+                alarm = (int)AlarmTypeEnum.ALARM_8;
             }
             else if (Common.getBitValue(alarmFlag, 10) == 1)
             {
                 //手机 GPRS ok
-                alarm = 9;
+                alarm = (int)AlarmTypeEnum.ALARM_9;
             }
             else if (Common.getBitValue(alarmFlag, 11) == 1)
             {
                 //盗撬
-                alarm = 10;
+                alarm = (int)AlarmTypeEnum.ALARM_10;
             }
             else if (Common.getBitValue(alarmFlag, 12) == 1)
             {
                 //切割钢丝绳
-                alarm = 11;
+                alarm = (int)AlarmTypeEnum.ALARM_11;
             }
             else if (Common.getBitValue(alarmFlag, 13) == 1)
             {
                 //电机二次锁止
-                alarm = 12;
+                alarm = (int)AlarmTypeEnum.ALARM_12;
             }
             return alarm;
         }
